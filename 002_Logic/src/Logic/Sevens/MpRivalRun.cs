@@ -1,0 +1,27 @@
+namespace Logic.Sevens
+{
+	/// <summary>
+	/// Rival move playback; when it ends, control goes to mp_select_run.
+	/// </summary>
+	public class MpRivalRun : RivalRun, ILogic, IUnityLogic
+	{
+		public MpRivalRun()
+		{
+			this.NameManiBlock = "mp_select_run";
+		}
+
+		protected override void GotoLoby()
+		{
+			base.DoGlobalEvent("on_socket", new object[]
+			{
+				"disconnect"
+			});
+			base.GotoLoby();
+		}
+
+		public override void OnEnter(params object[] args)
+		{
+			base.OnEnter(args);
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+namespace SevensConsole
+{
+    /// <summary>
+    /// Контроллер алгоритма.
+    /// </summary>
+    public class AlgorithmController : AlgorithmUtills
+    {
+        public AlgorithmController()
+        {
+        }
+
+        /// <summary>
+        /// Picks a random card the player can legally play; the result depends on SelectRandom when
+        /// none are playable.
+        /// </summary>
+        public Card GetOptimalChoice(FieldCollection field, Player player)
+        {
+            List<Card> fieldAvailable = field.GetAvailable();
+            List<Card> fierldEmpty = field.GetEmpty();
+            List<Card> playerAvailable = player.GetAvailable(fieldAvailable, fierldEmpty);
+
+            return playerAvailable.SelectRandom();
+        }
+    }
+}
