@@ -32,6 +32,7 @@ public class Digital : MonoBehaviour{
         }
         if (time == 0f) {
             SetValue(newValue);
+            return;
         }
         StartCoroutine(ValueTo(oldValue, newValue, iteration, time));
     }

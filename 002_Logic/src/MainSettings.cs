@@ -11,8 +11,8 @@ public class MainSettings : MonoBehaviour
 {
 	public const bool APPLICATION_RELEASE = true;
 	/// <summary>
-	/// The host starts as the fixed IP; the DNS lookup in Start may replace it with a resolved
-	/// address.
+	/// The host starts as the fixed IP; the lookup of HOST_DNS in Start may replace it with the
+	/// address that name resolves to.
 	/// </summary>
 	private static string _host = HOST_IP;
 	public const string HOST_IP = "203.0.113.10";
@@ -64,8 +64,8 @@ public class MainSettings : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The lookup waits one frame, then runs only while _host still holds HOST_IP; on failure it
-	/// logs and the IP stays.
+	/// The lookup of HOST_DNS waits one frame, then runs only while _host still holds HOST_IP; on
+	/// failure it logs and the IP stays.
 	/// </summary>
 	IEnumerator DnsGetHostEntry()
 	{
@@ -75,7 +75,7 @@ public class MainSettings : MonoBehaviour
 			try
 			{
 				// Only the first address returned is used.
-				_host = System.Net.Dns.GetHostEntry(HOST_IP).AddressList[0].ToString();
+				_host = System.Net.Dns.GetHostEntry(HOST_DNS).AddressList[0].ToString();
 				Debug.Log("GetHostEntry: " + _host);
 			}
 			catch (Exception e)

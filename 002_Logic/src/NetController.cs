@@ -9,7 +9,8 @@ public enum AuthType : int {
     FB,
     Google,
     VK,
-    Twitter
+    Twitter,
+    GC
 } 
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using com.playGenesis.VkUnityPlugin;
-using UnityEngine.Networking;
 using LitJson;
 using Facebook.MiniJSON;
 using GooglePlayGames;
@@ -336,7 +335,7 @@ public class SocialAuthController : GameComponent, IGameComponent
                     PlayerPrefs.SetString("useravatarurl", string.Empty);
                     StaticHelpers.MyAvatar = StaticHelpers.DefaultAvatar;
                     StartCoroutine("KeepCheckingAvatar");
-					OnResult(this, new LogicEventArgs("EventAuthed", uid, username, AuthType.GPGS));
+					OnResult(this, new LogicEventArgs("EventAuthed", uid, username, AuthType.Google));
                 }
                 else
                 {

@@ -1,4 +1,3 @@
-using dnAdvertising;
 
 namespace Logic.Sevens
 {

@@ -101,8 +101,8 @@ namespace Logic.Sevens
 					"end_curtain_records"
 				});
 				break;
-			// The "options" and "settings" keys go through different end tags, yet End sends only
-			// end_curtain_options to Settings().
+			// The "options" and "settings" keys go through different end tags, and End sends both
+			// to Settings().
 			case "options":
 				base.DoGlobalEvent("on_curtain_fore_set", new object[]
 				{
@@ -160,6 +160,7 @@ namespace Logic.Sevens
 				this.Records();
 				break;
 			case "end_curtain_options":
+			case "end_curtain_settings":
 				this.Settings();
 				break;
 			case "end_curtain_shop":

@@ -1,4 +1,3 @@
-using GameTextManager = GameText.Sevens.GameTextManager;
 
 #pragma warning disable
 
@@ -112,7 +111,7 @@ namespace Logic.Sevens
         private void ShowMessage(int c)
         {
             int wPlayer = 0;
-            foreach (var player in Manager.Players)
+            foreach (SevensConsole.Player player in Manager.Players)
             {
                 if (player.Credits > Manager.Players[wPlayer].Credits)
                     wPlayer = player.Id;

@@ -1,4 +1,5 @@
 using System;
+using SevensConsole;
 
 namespace Logic.Sevens
 {

@@ -1,7 +1,5 @@
-using ConfigurationSev.Sevens;
 using SevensConsole;
 
-using GameTextManager = GameText.Sevens.GameTextManager;
 
 namespace Logic.Sevens
 {

@@ -1,4 +1,3 @@
-using GameTextManager = GameText.Sevens.GameTextManager;
 
 namespace Logic.Sevens
 {

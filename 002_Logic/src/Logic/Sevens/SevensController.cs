@@ -1,6 +1,5 @@
 using Logic.BaseBlocksLogic;
 using Logic.IosStore;
-using Logic.Sevens.Blocks.Scores;
 using Logic.Sevens.Connections;
 using Logic.Sevens.Helper;
 using UnityEngine;

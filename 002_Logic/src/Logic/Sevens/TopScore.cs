@@ -1,5 +1,4 @@
 using LitJson;
-using ModificatorSev.Sevens;
 
 namespace Logic.Sevens
 {

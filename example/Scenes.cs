@@ -1,0 +1,183 @@
+using System.Linq;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The scenes, as short tables: each object's name, its components, its buttons and texts, and
+    /// the inspector fields a scene would set. Screens wait off screen until they are shown.
+    /// </summary>
+    public static class Scenes
+    {
+        public const float Offscreen = 1000f;
+
+        private static Transform show;
+        private static Transform hide;
+
+        public static void Game()
+        {
+            Common();
+            Obj("GameTextManager").AddComponent<GameTextManager>().meshes = new TextMesh[0];
+            var curtain = Curtain();
+            curtain.gameObject.AddComponent<CurtainAssigner>();
+            Obj("GameUnit").AddComponent<GameUnitAssigner>();
+
+            var lobby = Screen<LobbyController, LobbyAssigner>("lobby", "new_game", "multiplayer", "rules", "records", "options", "shop", "exit");
+            lobby.resultName = "on_button";
+            lobby.music = Text(lobby.gameObject, "music");
+            Screen<SelectGameController, SelectGameAssigner>("select_game", "seven", "nine", "help", "close");
+
+            var table = Screen<SimpleMovement, GameplayAssigner>("table");
+            var menuButton = Button(table.gameObject, "menu");
+            var players = Child(table.gameObject, "players").AddComponent<PlayerController>();
+            players.gameObject.AddComponent<PlayerAssigner>();
+            players.gameObject.AddComponent<ScreenPlayerAssigner>();
+            players.names = Enumerable.Range(0, 4).Select(i => Text(players.gameObject, "player" + i)).ToArray();
+            players.hands = Enumerable.Range(0, 4).Select(i => Child(players.gameObject, "hand" + i).transform).ToArray();
+            players.turn = Text(players.gameObject, "turn");
+            var deck = Child(table.gameObject, "deck").AddComponent<DeckController>();
+            deck.gameObject.AddComponent<DeckAssigner>();
+            deck.deckName = deck.gameObject.AddComponent<TextMesh>();
+            var field = Child(table.gameObject, "field").AddComponent<FieldController>();
+            field.gameObject.AddComponent<FieldAssigner>();
+            field.field = AddButton(field.gameObject);
+            field.rows = Enumerable.Range(0, 4).Select(i => Child(field.gameObject, "row" + i).transform).ToArray();
+            var bank = Child(table.gameObject, "bank").AddComponent<BankController>();
+            bank.gameObject.AddComponent<BankAssigner>();
+            bank.credits = Enumerable.Range(0, 4).Select(i => Text(bank.gameObject, "credits" + i).gameObject.AddComponent<Digital>()).ToArray();
+            bank.bank = Text(bank.gameObject, "bank").gameObject.AddComponent<Digital>();
+            var timer = Child(table.gameObject, "timer").AddComponent<TimerController>();
+            timer.gameObject.AddComponent<TimerAssigner>();
+            timer.seconds = Text(timer.gameObject, "seconds");
+
+            var menuObject = Obj("game_menu");
+            menuObject.transform.localPosition = hide.localPosition;
+            menuObject.AddComponent<SmoothMovement>();
+            var menu = menuObject.AddComponent<GameMenuController>();
+            menuObject.AddComponent<GameMenuAssigner>();
+            menu.positionShow = show;
+            menu.positionHide = hide;
+            menu.buttons = new[] { menuButton }.Concat(new[] { "music", "restart", "exit", "close" }.Select(b => Button(menuObject, b))).ToArray();
+            menu.music = menu.buttons[1].GetComponent<TextMesh>();
+
+            Message<MessageAssigner>("message");
+            var over = Screen<TableCreditsController, TableCreditsAssigner>("game_over", "lobby", "revenge");
+            over.seats = Enumerable.Range(0, 4).Select(i => Text(over.gameObject, "seat" + i)).ToArray();
+            over.result = Text(over.gameObject, "result");
+            over.revenge = over.buttons[1];
+
+            var rules = Screen<RulesController, RulesAssigner>("rules");
+            rules.buttons = Buttons(rules.gameObject, "arrow_left", "arrow_right", "close");
+            rules.mesh = Text(rules.gameObject, "text");
+            var settings = Screen<SettingsController, SettingsAssigner>("settings", "music", "moves", "account", "close");
+            settings.music = settings.buttons[0].GetComponent<TextMesh>();
+            settings.moves = settings.buttons[1].GetComponent<TextMesh>();
+
+            Obj("GameMainLogic").AddComponent<GameMainLogic>();
+        }
+
+        /// <summary>
+        /// DemoCurtainTests' scene: a curtain, a UI text and the demo.
+        /// </summary>
+        public static UnityEngine.UI.Text DemoCurtain()
+        {
+            Common();
+            var curtain = Curtain();
+            var demo = curtain.gameObject.AddComponent<DemoCurtainTests>();
+            demo.text = Obj("text").AddComponent<UnityEngine.UI.Text>();
+            return demo.text;
+        }
+
+        /// <summary>
+        /// DemoNetController's scene: the score server's client and the demo's buttons.
+        /// </summary>
+        public static void DemoNet()
+        {
+            Common();
+            Obj("MainSettings").AddComponent<MainSettings>();
+            var net = Obj("NetController");
+            var rpc = net.AddComponent<AFJsonRpc>();
+            var controller = net.AddComponent<NetController>();
+            controller.jsonRPC = rpc;
+            net.AddComponent<DemoNetController>().netController = controller;
+        }
+
+        private static void Common()
+        {
+            Obj("Main Camera").AddComponent<Camera>();
+            show = Obj("show").transform;
+            hide = Obj("hide").transform;
+            hide.localPosition = new Vector3(Offscreen, 0, 0);
+        }
+
+        private static CurtainController Curtain()
+        {
+            var curtain = Obj("curtain").AddComponent<CurtainController>();
+            curtain.background = Child(curtain.gameObject, "background").AddComponent<SpriteRenderer>();
+            curtain.foreground = Child(curtain.gameObject, "foreground").AddComponent<SpriteRenderer>();
+            return curtain;
+        }
+
+        private static T Screen<T, TAssigner>(string name, params string[] buttons) where T : SimpleMovement where TAssigner : Component
+        {
+            var screen = Obj(name);
+            screen.transform.localPosition = hide.localPosition;
+            var component = screen.AddComponent<T>();
+            screen.AddComponent<TAssigner>();
+            component.positionShow = show;
+            component.positionHide = hide;
+            var panel = component as ButtonPanel;
+            if (panel != null)
+            {
+                panel.buttons = Buttons(screen, buttons);
+            }
+            return component;
+        }
+
+        private static SmallMessage Message<TAssigner>(string name) where TAssigner : Component
+        {
+            var message = Obj(name);
+            message.transform.localPosition = hide.localPosition;
+            var small = message.AddComponent<SmallMessage>();
+            message.AddComponent<TAssigner>();
+            small.positionShow = show;
+            small.positionHide = hide;
+            small.meshMessage = Text(message, "text");
+            small.simpleButton = Button(message, "close");
+            return small;
+        }
+
+        private static GameObject Obj(string name)
+        {
+            return new GameObject(name);
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        private static TextMesh Text(GameObject parent, string name)
+        {
+            return Child(parent, name).AddComponent<TextMesh>();
+        }
+
+        private static tk2dSimpleButton[] Buttons(GameObject parent, params string[] names)
+        {
+            return names.Select(b => Button(parent, b)).ToArray();
+        }
+
+        private static tk2dSimpleButton Button(GameObject parent, string name)
+        {
+            return AddButton(Text(parent, name).gameObject);
+        }
+
+        private static tk2dSimpleButton AddButton(GameObject gameObject)
+        {
+            gameObject.AddComponent<BoxCollider>();
+            return gameObject.AddComponent<tk2dSimpleButton>();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine: immediate-mode GUI without drawing. Every label drawn in an
+// OnGUI pass is listed in Engine.GuiLabels; Button(label) is true once after Engine.PressGui(label).
+namespace UnityEngine
+{
+    public static class GUILayout
+    {
+        public static bool Button(string text)
+        {
+            return Engine.GuiButton(text);
+        }
+
+        public static void Label(string text)
+        {
+            Engine.GuiLabel(text);
+        }
+    }
+}
