@@ -15,7 +15,7 @@ namespace Example
     {
         private readonly TextWriter output;
         private UnityEngine.UI.Text demoText;
-        private string lastDemoText;
+        private string lastDemoText = string.Empty;
 
         public Host(string scene, TextWriter output)
         {

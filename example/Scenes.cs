@@ -28,6 +28,7 @@ namespace Example
             Screen<SelectGameController, SelectGameAssigner>("select_game", "seven", "nine", "help", "close");
 
             var table = Screen<SimpleMovement, GameplayAssigner>("table");
+            table.Initialization();
             var menuButton = Button(table.gameObject, "menu");
             var players = Child(table.gameObject, "players").AddComponent<PlayerController>();
             players.gameObject.AddComponent<PlayerAssigner>();

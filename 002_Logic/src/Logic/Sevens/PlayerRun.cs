@@ -135,11 +135,12 @@ namespace Logic.Sevens
 
         private void FieldClick()
         {
-            // It does nothing unless a card is selected. The order is field first, then hand, then
-            // animation, and it must match RivalRun.Run.
+            // It does nothing unless a card is selected, and a played card closes the turn to
+            // further clicks. The order is field first, then hand, then animation, and it must
+            // match RivalRun.Run.
             if (this.selectedCard)
             {
-                this.resolution = true;
+                this.resolution = false;
                 Run(this.selectedCard.Card);
                 Manager.Players.Current.Pull(this.selectedCard.Card);
                 DoGlobalEvent("on_player_pull", Manager.IndexPlayer, this.selectedCard.Card);

@@ -9,11 +9,7 @@ namespace Logic.Sevens
         {
 			// The balance never drops below 500 credits on entering this screen.
 			if (Account.CreditTotal < 500) Account.CreditTotal = 500;
-            
-            // Both sync keys are cleared right before CheckSync reads them, so as written it
-            // always returns false and "sync" is never entered.
-            SaveData.Set("sync_game", string.Empty);
-            SaveData.Set("sync_account", string.Empty);
+
             if (CheckSync())
             {
                 SetActiveLogic("sync");
