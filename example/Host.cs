@@ -198,7 +198,7 @@ namespace Example
             for (int i = 0; i < parent.childCount; i++)
             {
                 var child = parent.GetChild(i);
-                if (!child.gameObject.activeSelf)
+                if (!child.gameObject.activeSelf || Math.Abs(child.position.x) >= Scenes.Offscreen / 2)
                 {
                     continue;
                 }
@@ -218,7 +218,7 @@ namespace Example
                 }
                 else if (mesh != null && mesh.renderer.enabled && mesh.text.Length > 0)
                 {
-                    lines.Add(child.name + ": " + mesh.text.TrimEnd().Replace("\n", "\n    "));
+                    lines.Add(child.name + ": " + mesh.text.TrimEnd().Replace("\n", "\n    ") + (mesh.color == Color.white ? string.Empty : " *"));
                 }
                 Describe(child, lines);
             }

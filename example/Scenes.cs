@@ -17,6 +17,7 @@ namespace Example
         public static void Game()
         {
             Common();
+            Obj("MainSettings").AddComponent<MainSettings>();
             Obj("GameTextManager").AddComponent<GameTextManager>().meshes = new TextMesh[0];
             var curtain = Curtain();
             curtain.gameObject.AddComponent<CurtainAssigner>();
@@ -61,7 +62,6 @@ namespace Example
             menu.buttons = new[] { menuButton }.Concat(new[] { "music", "restart", "exit", "close" }.Select(b => Button(menuObject, b))).ToArray();
             menu.music = menu.buttons[1].GetComponent<TextMesh>();
 
-            Message<MessageAssigner>("message");
             var over = Screen<TableCreditsController, TableCreditsAssigner>("game_over", "lobby", "revenge");
             over.seats = Enumerable.Range(0, 4).Select(i => Text(over.gameObject, "seat" + i)).ToArray();
             over.result = Text(over.gameObject, "result");
@@ -73,6 +73,65 @@ namespace Example
             var settings = Screen<SettingsController, SettingsAssigner>("settings", "music", "moves", "account", "close");
             settings.music = settings.buttons[0].GetComponent<TextMesh>();
             settings.moves = settings.buttons[1].GetComponent<TextMesh>();
+
+            var records = Screen<RecordsController, RecordsAssigner>("records", "global", "local", "close");
+            records.playerName = Text(records.gameObject, "name");
+            records.nameEdit = Child(records.gameObject, "name_edit");
+            records.nameInput = Text(records.nameEdit, "input");
+            Text(records.nameEdit, "prompt").text = "Your name:";
+            records.ok = Button(records.nameEdit, "ok");
+            records.statistic = Child(records.gameObject, "local").AddComponent<StatisticPlayer>();
+            records.statistic.gameObject.AddComponent<UniversalAssigner>();
+            records.statistic.positionShow = show;
+            records.statistic.positionHide = hide;
+            records.statistic.transform.localPosition = hide.localPosition;
+            records.statistic.buttonClose = records.buttons[2];
+            records.statistic.credits = Text(records.statistic.gameObject, "credits");
+            records.statistic.totalGames = Text(records.statistic.gameObject, "games");
+            records.statistic.totalWin = Text(records.statistic.gameObject, "won");
+            records.statistic.totalLose = Text(records.statistic.gameObject, "lost");
+            records.statistic.coeficient = Text(records.statistic.gameObject, "ratio");
+            var top = Screen<TopScoreController, TopScoreAssigner>("top_score");
+            top.background = Child(top.gameObject, "background").AddComponent<SpriteRenderer>();
+            top.buttonClose = Button(top.gameObject, "close");
+            top.meshNames = new[] { Text(top.gameObject, "name") };
+            top.meshScore = new[] { Text(top.gameObject, "score") };
+            top.positionUp = Child(top.gameObject, "up").transform;
+            top.positionUp.localPosition = new Vector3(0, 5, 0);
+            top.positionDown = Child(top.gameObject, "down").transform;
+            top.selectColor = Color.yellow;
+            var net = Obj("NetController");
+            var rpc = net.AddComponent<AFJsonRpc>();
+            net.AddComponent<NetController>().jsonRPC = rpc;
+            net.AddComponent<JsonRpcAssigner>();
+
+            var socket = Obj("Socket");
+            socket.AddComponent<Logic.Sevens.Connections.SocketClient>();
+            socket.AddComponent<MultiplayerAssigner>();
+            Obj("GoogleAnalytics").AddComponent<GoogleAnalyticsV3>();
+
+            Obj("VkApi").AddComponent<com.playGenesis.VkUnityPlugin.VkApi>();
+            Obj("FbApi").AddComponent<FbApi>();
+            var auth = Obj("SocialAuth");
+            auth.AddComponent<com.playGenesis.VkUnityPlugin.Downloader>();
+            auth.AddComponent<SocialAuthController>();
+            auth.AddComponent<SocialAuthAssigner>();
+            auth.AddComponent<AvatarController>();
+            Screen<AccountController, AccountAssigner>("account", "VkBtn", "FbBtn", "GglBtn", "TwBtn", "CloseAccountBtn", "CreateAccountBtn", "OkAccountMessBtn");
+
+            var shop = Screen<ShopController, ShopAssigner>("shop", "restore", "close");
+            shop.balance = Text(shop.gameObject, "balance");
+            shop.gameObject.AddComponent<ShopBilling>();
+            var afApi = Obj("AfApi");
+            afApi.AddComponent<AfApiRoulette>();
+            afApi.AddComponent<AfApiAssigner>();
+
+            var mp = Message<MpMessageAssigner>("mp_message");
+            var spinner = Text(mp.gameObject, "spinner");
+            spinner.text = "...";
+            spinner.gameObject.AddComponent<Rotator>();
+            mp.GetComponent<MpMessageAssigner>().spinner = spinner.gameObject;
+            Message<MessageAssigner>("message");
 
             Obj("GameMainLogic").AddComponent<GameMainLogic>();
         }

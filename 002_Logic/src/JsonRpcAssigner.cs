@@ -19,6 +19,14 @@ public class JsonRpcAssigner : AssignerBase, IAssigner
 				DoMethod("GetTop");
 				break;
 				
+			case "on_rpc_set_name" :
+				DoMethod("SetName", args[0]);
+				break;
+				
+			case "on_rpc_set_score" :
+				DoMethod("SetScore", args[0]);
+				break;
+				
 			case "on_rpc_get_statistic" :
 				DoMethod("GetStatistic");
 				break;

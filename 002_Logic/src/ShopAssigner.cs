@@ -26,6 +26,9 @@ public class ShopAssigner : AssignerBase, IAssigner
 				
 			case "on_shop_restory" : DoMethod("RestoreItem");
 				break;
+				
+			case "on_init_unibill" : DoMethod("Init", args[0]);
+				break;
 		}
 	}
 

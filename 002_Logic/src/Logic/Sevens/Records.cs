@@ -66,7 +66,7 @@ namespace Logic.Sevens
                     ResponceOk(args[1] as JsonData);
                     break;
 
-                case "error_response":
+                case "response_error":
                     SetNameError(args[1] as JsonData);
                     break;
             }

@@ -102,7 +102,7 @@ namespace Logic.Sevens
                         Controller.UserName = array [3];
                     }
 
-                    Controller.PvpScore = int.Parse (array [3]);
+                    Controller.PvpScore = int.Parse (array [4]);
 
                     Close ();
                     break;
