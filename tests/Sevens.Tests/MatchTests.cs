@@ -73,6 +73,7 @@ namespace Sevens.Tests
                     played++;
                 }
                 play.Do("wait 0.5");
+                System.Threading.Thread.Sleep(1);
             }
             Assert.Fail("no game over:\n" + play.Look());
             return played;
@@ -81,6 +82,7 @@ namespace Sevens.Tests
         [Fact]
         public void NinesMatchIsPlayedToTheGameOverTableAndCounted()
         {
+            Play.StartServer();
             var play = Deal("nine");
             var look = play.Look();
             Assert.Equal(9, Hand(look).Length);
@@ -97,6 +99,7 @@ namespace Sevens.Tests
             Assert.Equal(1, account[9].nGameWin + account[9].nGameLoss);
             Assert.True(account[9].nTournamentWin + account[9].nTournamentLoss > 0);
             Assert.Equal("", PlayerPrefs.GetString("sync_game", ""));
+            Assert.Equal(account.CreditTotal, Server.ServerHost.GetAccount(AFJsonRpc.DeviceUID).Score);
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading;
+using Server;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -12,11 +14,30 @@ namespace Sevens.Tests
     /// </summary>
     public class Play
     {
+        /// <summary>
+        /// The servers' stand-in answers from pool threads; the tests keep enough of them ready.
+        /// </summary>
+        static Play()
+        {
+            ThreadPool.SetMinThreads(32, 32);
+        }
+
         public Play(string scene = "game", string dataPath = null)
         {
             DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "sevens-test-" + Guid.NewGuid().ToString("N"));
             Engine.DataPath = DataPath;
             Host = new Host(scene, TextWriter.Null);
+        }
+
+        /// <summary>
+        /// Starts the servers' stand-in on loopback, with no state and no pauses.
+        /// </summary>
+        public static void StartServer()
+        {
+            ServerHost.Start();
+            ServerHost.Reset();
+            ServerHost.JoinDelayMs = 0;
+            ServerHost.MoveDelayMs = 0;
         }
 
         public string DataPath { get; private set; }
@@ -51,6 +72,7 @@ namespace Sevens.Tests
                     return look;
                 }
                 Host.Wait(0.1f);
+                Thread.Sleep(1);
             }
             Assert.Fail("no \"" + text + "\" in:\n" + Look());
             return null;

@@ -15,7 +15,8 @@ public static class Utils
 
     public static string ToString<T>(IEnumerable<T> items, string separator = ", ")
     {
-        return items == null ? "null" : string.Join(separator, items.Select(item => item == null ? "null" : item.ToString()));
+        return items == null ? "null" : string.Join(separator, items.Select(item => item == null ? "null"
+            : item is JsonData ? (item as JsonData).ToJson() : item.ToString()));
     }
 
     /// <summary>

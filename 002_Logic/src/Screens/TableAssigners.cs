@@ -37,6 +37,8 @@ public class FieldAssigner : UniversalAssigner
                 break;
             case "on_field_sync": DoMethod("FieldSync", args.Args);
                 break;
+            case "on_reset": DoMethod("FieldInit", 0);
+                break;
         }
     }
 }

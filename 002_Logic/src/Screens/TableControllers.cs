@@ -257,8 +257,8 @@ public class FieldController : GameComponent
 }
 
 /// <summary>
-/// Each seat's credits and the bank, on Digital counters; int.MinValue marks an empty seat. A set
-/// counts to its values and then reports end_bank_change.
+/// Each seat's credits and the bank, on Digital counters; int.MinValue, or no value, marks an
+/// empty seat. A set counts to its values and then reports end_bank_change.
 /// </summary>
 public class BankController : GameComponent
 {
@@ -294,7 +294,7 @@ public class BankController : GameComponent
     {
         for (int i = 0; i < credits.Length; i++)
         {
-            Show(i, seats[i], countTime);
+            Show(i, i < seats.Length ? seats[i] : int.MinValue, countTime);
         }
         SetBank(bankCredit);
     }

@@ -38,7 +38,6 @@ namespace Logic.Sevens.Connections
         private TcpClient client;
         private StreamWriter writer;
         private bool hardBit;
-        private bool connecting;
         private int errorCount;
         private float retryLeft;
 
@@ -81,21 +80,15 @@ namespace Logic.Sevens.Connections
 
         void Update()
         {
-            if (hardBit && client == null && !connecting && (retryLeft -= Time.deltaTime) <= 0f)
+            if (hardBit && client == null && (retryLeft -= Time.deltaTime) <= 0f)
             {
                 Connect();
             }
             LogicEventArgs result;
             while (results.TryDequeue(out result))
             {
-                if (result.EventName == "connected")
+                if (result.EventName == "connect_failed")
                 {
-                    errorCount = 0;
-                    Flush();
-                }
-                else if (result.EventName == "connect_failed")
-                {
-                    retryLeft = retryTime;
                     if (hardBit)
                     {
                         OnResult(this, new LogicEventArgs("internet_error_count", ++errorCount));
@@ -108,27 +101,32 @@ namespace Logic.Sevens.Connections
             }
         }
 
+        /// <summary>
+        /// Connects at once (waiting at most two seconds); a failure is reported in Update.
+        /// </summary>
         private void Connect()
         {
-            connecting = true;
             var address = MainSettings.hostSocket.Split(':');
             var tcp = new TcpClient();
-            tcp.ConnectAsync(address[0], int.Parse(address[1])).ContinueWith(task =>
+            try
             {
-                if (task.IsFaulted || !hardBit)
+                if (!tcp.ConnectAsync(address[0], int.Parse(address[1])).Wait(2000))
                 {
-                    tcp.Dispose();
-                    connecting = false;
-                    results.Enqueue(new LogicEventArgs("connect_failed"));
-                    return;
+                    throw new TimeoutException();
                 }
-                var stream = tcp.GetStream();
-                client = tcp;
-                writer = new StreamWriter(stream, new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
-                connecting = false;
-                results.Enqueue(new LogicEventArgs("connected"));
-                new Thread(() => Read(tcp, new StreamReader(stream, Encoding.UTF8))) { IsBackground = true }.Start();
-            });
+            }
+            catch (Exception)
+            {
+                tcp.Dispose();
+                retryLeft = retryTime;
+                results.Enqueue(new LogicEventArgs("connect_failed"));
+                return;
+            }
+            var stream = tcp.GetStream();
+            client = tcp;
+            writer = new StreamWriter(stream, new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
+            errorCount = 0;
+            new Thread(() => Read(tcp, new StreamReader(stream, Encoding.UTF8))) { IsBackground = true }.Start();
         }
 
         private void Read(TcpClient tcp, StreamReader reader)
