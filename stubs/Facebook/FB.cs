@@ -12,9 +12,7 @@ namespace Facebook
 {
     public enum HttpMethod
     {
-        GET,
-        POST,
-        DELETE
+        GET
     }
 
     public delegate void InitDelegate();
@@ -50,11 +48,6 @@ public static class FbDebug
     public static void Log(string message)
     {
         Debug.Log("FB: " + message);
-    }
-
-    public static void Error(string message)
-    {
-        Debug.LogError("FB: " + message);
     }
 }
 
@@ -95,12 +88,6 @@ public static class FB
         {
             callback(new FBResult(text, null));
         }
-    }
-
-    public static void Logout()
-    {
-        IsLoggedIn = false;
-        UserId = string.Empty;
     }
 
     /// <summary>

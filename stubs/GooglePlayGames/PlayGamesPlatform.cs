@@ -44,11 +44,6 @@ namespace GooglePlayGames
             }
         }
 
-        public bool IsAuthenticated()
-        {
-            return user.authenticated;
-        }
-
         /// <summary>
         /// The signed-in account's avatar URL; null when no one is signed in.
         /// </summary>

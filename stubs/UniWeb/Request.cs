@@ -91,7 +91,7 @@ namespace HTTP
                     using (HttpResponseMessage answer = await client.SendAsync(message))
                     {
                         byte[] body = await answer.Content.ReadAsByteArrayAsync();
-                        response = new Response((int)answer.StatusCode, answer.ReasonPhrase, body);
+                        response = new Response((int)answer.StatusCode, body);
                     }
                 }
             }
@@ -108,16 +108,13 @@ namespace HTTP
 
     public class Response
     {
-        internal Response(int status, string message, byte[] bytes)
+        internal Response(int status, byte[] bytes)
         {
             this.status = status;
-            this.message = message ?? string.Empty;
             this.bytes = bytes;
         }
 
         public int status { get; private set; }
-
-        public string message { get; private set; }
 
         public byte[] bytes { get; private set; }
 

@@ -1,17 +1,14 @@
 // Stand-in for the Unity engine: Application, SystemLanguage, SystemInfo and Time. Quit() only
-// raises a flag that the host reads; time is the game time that Engine advances.
+// raises a flag that the host reads; Time.deltaTime is the game time that Engine advances a frame by.
 using System;
 using System.IO;
-using System.Security.Cryptography;
-using System.Text;
 
 namespace UnityEngine
 {
     public enum SystemLanguage
     {
         English = 10,
-        Russian = 30,
-        Unknown = 42
+        Russian = 30
     }
 
     public static class Application
@@ -42,17 +39,11 @@ namespace UnityEngine
                 return lang.StartsWith("ru", StringComparison.OrdinalIgnoreCase) ? SystemLanguage.Russian : SystemLanguage.English;
             }
         }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
     }
 
     public static class SystemInfo
     {
         private static string model;
-        private static string uniqueIdentifier;
 
         /// <summary>
         /// The machine's product name from DMI, or "PC".
@@ -72,23 +63,6 @@ namespace UnityEngine
         public static string deviceName
         {
             get { return Environment.MachineName; }
-        }
-
-        /// <summary>
-        /// A SHA-1 of the machine id (or of the machine name), in hex.
-        /// </summary>
-        public static string deviceUniqueIdentifier
-        {
-            get
-            {
-                if (uniqueIdentifier == null)
-                {
-                    string source = ReadFirstLine("/etc/machine-id") ?? Environment.MachineName;
-                    byte[] hash = SHA1.HashData(Encoding.UTF8.GetBytes(source));
-                    uniqueIdentifier = Convert.ToHexString(hash).ToLowerInvariant();
-                }
-                return uniqueIdentifier;
-            }
         }
 
         private static string ReadFirstLine(string path)
@@ -113,24 +87,6 @@ namespace UnityEngine
         public static float deltaTime
         {
             get { return Engine.deltaTime; }
-        }
-
-        /// <summary>
-        /// Game time: the sum of the frames' deltas.
-        /// </summary>
-        public static float time
-        {
-            get { return (float)Engine.time; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)Engine.clock.Elapsed.TotalSeconds; }
-        }
-
-        public static int frameCount
-        {
-            get { return Engine.frame; }
         }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         private bool playOnAwakeValue = true;
-        private float volumeValue = 1f;
 
         public bool playOnAwake
         {
@@ -18,29 +17,11 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
 
-        public float volume
-        {
-            get { return volumeValue; }
-            set { volumeValue = Mathf.Clamp01(value); }
-        }
-
-        public bool mute { get; set; }
-
-        public bool loop { get; set; }
-
         public void Play()
         {
         }
 
-        public void Stop()
-        {
-        }
-
         public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
         {
         }
     }

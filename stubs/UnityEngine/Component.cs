@@ -57,11 +57,6 @@ namespace UnityEngine
             get { return GetComponent<Camera>(); }
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -72,35 +67,6 @@ namespace UnityEngine
             return owner.GetComponents<T>();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return owner.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return owner.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
-        }
     }
 
     public class Behaviour : Component
@@ -110,12 +76,6 @@ namespace UnityEngine
         public bool enabled
         {
             get { return isEnabled; }
-            set { isEnabled = value; }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && owner is not null && owner.activeInHierarchy; }
         }
     }
 
@@ -129,16 +89,11 @@ namespace UnityEngine
         /// </summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return StartCoroutine(routine, null);
-        }
-
-        private Coroutine StartCoroutine(IEnumerator routine, string methodName)
-        {
             if (routine == null)
             {
                 throw new ArgumentNullException("routine");
             }
-            Coroutine coroutine = new Coroutine(this, routine, methodName);
+            Coroutine coroutine = new Coroutine(this, routine);
             if (destroyed)
             {
                 coroutine.done = true;
@@ -180,37 +135,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            return StartCoroutine(routine, methodName);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in Engine.coroutines.ToArray())
-            {
-                if (ReferenceEquals(c.owner, this) && c.methodName == methodName)
-                {
-                    c.Stop();
-                }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine.owner, this))
-            {
-                routine.Stop();
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Engine.coroutines.ToArray())
-            {
-                if (ReferenceEquals(c.owner, this) && c.routine == routine)
-                {
-                    c.Stop();
-                }
-            }
+            return StartCoroutine(routine);
         }
 
         public void StopAllCoroutines()
@@ -222,11 +147,6 @@ namespace UnityEngine
                     c.Stop();
                 }
             }
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
 
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal readonly string methodName;
         internal bool done;
         internal Wait wait;
         internal int eligibleFrame;
@@ -47,11 +46,10 @@ namespace UnityEngine
         private List<Coroutine> waiters;
         private bool running;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
             this.routine = routine;
-            this.methodName = methodName;
         }
 
         /// <summary>

@@ -9,7 +9,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -26,7 +25,6 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
         private static readonly List<string> guiLabels = new List<string>();
         private static readonly List<Task> requests = new List<Task>();
-        internal static readonly Stopwatch clock = Stopwatch.StartNew();
 
         private static float delta = 0.02f;
         private static int building;
@@ -47,14 +45,6 @@ namespace UnityEngine
         public static float Delta
         {
             get { return delta; }
-            set
-            {
-                if (!(value > 0f))
-                {
-                    throw new ArgumentOutOfRangeException("value", "Delta must be positive");
-                }
-                delta = value;
-            }
         }
 
         /// <summary>
@@ -66,7 +56,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The labels that GUILayout.Button and GUILayout.Label drew in the last OnGUI pass.
+        /// The labels that GUILayout.Button drew in the last OnGUI pass.
         /// </summary>
         public static IReadOnlyList<string> GuiLabels
         {
@@ -188,18 +178,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// As many frames as make that much game time (at least that much), without sleeping.
-        /// </summary>
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds / delta - 1e-4);
-            for (int i = 0; i < frames; i++)
-            {
-                Step();
-            }
-        }
-
-        /// <summary>
         /// For tests: destroys every object and clears coroutines, input, time, GUI state and
         /// Application's quit flag. PlayerPrefs and DataPath stay.
         /// </summary>
@@ -235,7 +213,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// GetKeyDown and GetKey are true during the next frame, GetKeyUp the frame after.
+        /// GetKeyDown is true during the next frame, GetKeyUp the frame after.
         /// </summary>
         public static void PressKey(KeyCode key)
         {
@@ -257,14 +235,6 @@ namespace UnityEngine
         public static void MouseUp()
         {
             Input.MouseUp();
-        }
-
-        public static void Click(GameObject target)
-        {
-            MouseDown(target);
-            Step();
-            MouseUp();
-            Step();
         }
 
         /// <summary>
@@ -404,11 +374,6 @@ namespace UnityEngine
                 return true;
             }
             return false;
-        }
-
-        internal static void GuiLabel(string label)
-        {
-            guiLabels.Add(label);
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: immediate-mode GUI without drawing. Every label drawn in an
+// Stand-in for the Unity engine: immediate-mode GUI without drawing. Every button drawn in an
 // OnGUI pass is listed in Engine.GuiLabels; Button(label) is true once after Engine.PressGui(label).
 namespace UnityEngine
 {
@@ -7,11 +7,6 @@ namespace UnityEngine
         public static bool Button(string text)
         {
             return Engine.GuiButton(text);
-        }
-
-        public static void Label(string text)
-        {
-            Engine.GuiLabel(text);
         }
     }
 }

@@ -13,27 +13,12 @@ namespace UnityEngine
         private string objectName;
         private bool active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name) : this(name, null)
-        {
-        }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             objectName = name;
             ownTransform = new Transform();
             Attach(ownTransform);
             Engine.objects.Add(this);
-            if (components != null)
-            {
-                foreach (Type type in components)
-                {
-                    AddComponent(type);
-                }
-            }
         }
 
         internal override string GetName()
@@ -49,11 +34,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return ownTransform; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -111,17 +91,15 @@ namespace UnityEngine
             }
             foreach (RequireComponent require in componentType.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                Type required = require.m_Type0;
+                if (required == null || GetComponent(required) != null)
                 {
-                    if (required == null || GetComponent(required) != null)
-                    {
-                        continue;
-                    }
-                    Type toAdd = required == typeof(Renderer) ? typeof(MeshRenderer) : required;
-                    if (!toAdd.IsAbstract && !toAdd.IsInterface)
-                    {
-                        AddComponent(toAdd);
-                    }
+                    continue;
+                }
+                Type toAdd = required == typeof(Renderer) ? typeof(MeshRenderer) : required;
+                if (!toAdd.IsAbstract && !toAdd.IsInterface)
+                {
+                    AddComponent(toAdd);
                 }
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
@@ -150,19 +128,6 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> found = new List<Component>();
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && type.IsInstanceOfType(c))
-                {
-                    found.Add(c);
-                }
-            }
-            return found.ToArray();
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> found = new List<T>();
@@ -174,46 +139,6 @@ namespace UnityEngine
                 }
             }
             return found.ToArray();
-        }
-
-        /// <summary>
-        /// Self first, then the children depth first; as in Unity, inactive objects are skipped
-        /// unless includeInactive.
-        /// </summary>
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] found = GetComponentsInChildren<T>(includeInactive);
-            return found.Length > 0 ? found[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            List<T> found = new List<T>();
-            Collect(this, includeInactive, found);
-            return found.ToArray();
-        }
-
-        private static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
-        {
-            if (go.destroyed || (!includeInactive && !go.activeInHierarchy))
-            {
-                return;
-            }
-            found.AddRange(go.GetComponents<T>());
-            foreach (Transform child in go.ownTransform.children.ToArray())
-            {
-                Collect(child.gameObject, includeInactive, found);
-            }
         }
 
         /// <summary>
@@ -249,21 +174,11 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName)
-        {
-            Send(methodName, false, null);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            Send(methodName, true, value);
-        }
-
         /// <summary>
         /// Calls the method, public or not, on every MonoBehaviour of this object that has it.
         /// As in Unity, an inactive object gets no message.
         /// </summary>
-        private void Send(string methodName, bool withValue, object value)
+        public void SendMessage(string methodName)
         {
             if (destroyed || !activeInHierarchy)
             {
@@ -276,18 +191,13 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                MethodInfo method = withValue ? Messages.Find(c.GetType(), methodName, 1) : null;
-                object[] args = method != null ? new[] { value } : null;
-                if (method == null)
-                {
-                    method = Messages.Find(c.GetType(), methodName, 0);
-                }
+                MethodInfo method = Messages.Find(c.GetType(), methodName, 0);
                 if (method == null)
                 {
                     continue;
                 }
                 received = true;
-                Engine.Call(c, method, args);
+                Engine.Call(c, method, null);
             }
             if (!received)
             {

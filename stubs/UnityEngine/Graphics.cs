@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine: what is drawn, kept as plain data with no drawing (renderers,
 // sprites, textures, text meshes). Texture2D keeps the image bytes it is given and decodes nothing.
-using System;
-
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -22,18 +20,11 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         private Color spriteColor = Color.white;
-        private Sprite spriteValue;
 
         public Color color
         {
             get { return spriteColor; }
             set { spriteColor = value; }
-        }
-
-        public Sprite sprite
-        {
-            get { return spriteValue; }
-            set { spriteValue = value; }
         }
     }
 
@@ -96,22 +87,13 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        private Sprite(Texture2D texture, Rect rect, Vector2 pivot)
+        private Sprite()
         {
-            this.texture = texture;
-            this.rect = rect;
-            this.pivot = pivot;
         }
-
-        public Texture2D texture { get; private set; }
-
-        public Rect rect { get; private set; }
-
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite(texture, rect, pivot);
+            return new Sprite();
         }
     }
 }

@@ -49,14 +49,11 @@ namespace UnityEngine
         X = 120,
         Y = 121,
         Z = 122,
-        Delete = 127,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
+        Mouse0 = 323
     }
 
     public static class Input
@@ -70,7 +67,6 @@ namespace UnityEngine
         private static GameObject pendingTarget;
         private static bool mouseDown;
         private static bool mouseUp;
-        private static bool mouseHeld;
         private static string pendingText;
         private static string text = string.Empty;
         private static Vector3 pointer;
@@ -83,14 +79,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key)
         {
             return key == KeyCode.Mouse0 ? mouseDown : key != KeyCode.None && down.Contains(key);
-        }
-
-        /// <summary>
-        /// A pressed key is held during the frame of its GetKeyDown.
-        /// </summary>
-        public static bool GetKey(KeyCode key)
-        {
-            return key == KeyCode.Mouse0 ? mouseHeld : key != KeyCode.None && down.Contains(key);
         }
 
         public static bool GetKeyUp(KeyCode key)
@@ -106,11 +94,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button)
         {
             return button == 0 && mouseUp;
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && mouseHeld;
         }
 
         /// <summary>
@@ -161,7 +144,6 @@ namespace UnityEngine
             {
                 aimed = pendingTarget;
                 pointer = aimed is null ? Vector3.zero : aimed.transform.position;
-                mouseHeld = true;
             }
             mouseUp = pendingMouseUp;
             pendingMouseDown = false;
@@ -176,10 +158,6 @@ namespace UnityEngine
             pendingUp.UnionWith(down);
             down.Clear();
             up.Clear();
-            if (mouseUp)
-            {
-                mouseHeld = false;
-            }
             mouseDown = false;
             mouseUp = false;
             text = string.Empty;
@@ -196,7 +174,6 @@ namespace UnityEngine
             pendingTarget = null;
             mouseDown = false;
             mouseUp = false;
-            mouseHeld = false;
             pendingText = null;
             text = string.Empty;
             pointer = Vector3.zero;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the value types and math helpers the game uses (Vector2, Vector3,
-// Quaternion, Color, Rect, Mathf, Random). Equality of vectors, quaternions and colours is
+// Quaternion, Color, Rect, Mathf, Random). Equality of Vector3s, quaternions and colours is
 // approximate, as in Unity.
 using System;
 using System.Globalization;
@@ -15,53 +15,6 @@ namespace UnityEngine
         {
             this.x = x;
             this.y = y;
-        }
-
-        public static Vector2 zero
-        {
-            get { return new Vector2(0f, 0f); }
-        }
-
-        public static Vector2 one
-        {
-            get { return new Vector2(1f, 1f); }
-        }
-
-        public static Vector2 operator +(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x + b.x, a.y + b.y);
-        }
-
-        public static Vector2 operator -(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x - b.x, a.y - b.y);
-        }
-
-        public static Vector2 operator *(Vector2 a, float d)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
-
-        public static bool operator ==(Vector2 a, Vector2 b)
-        {
-            float dx = a.x - b.x;
-            float dy = a.y - b.y;
-            return dx * dx + dy * dy < 1e-10f;
-        }
-
-        public static bool operator !=(Vector2 a, Vector2 b)
-        {
-            return !(a == b);
-        }
-
-        public static implicit operator Vector3(Vector2 v)
-        {
-            return new Vector3(v.x, v.y, 0f);
-        }
-
-        public static implicit operator Vector2(Vector3 v)
-        {
-            return new Vector2(v.x, v.y);
         }
 
         public override bool Equals(object other)
@@ -93,13 +46,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-            z = 0f;
-        }
-
         public static Vector3 zero
         {
             get { return new Vector3(0f, 0f, 0f); }
@@ -108,31 +54,6 @@ namespace UnityEngine
         public static Vector3 one
         {
             get { return new Vector3(1f, 1f, 1f); }
-        }
-
-        public static Vector3 up
-        {
-            get { return new Vector3(0f, 1f, 0f); }
-        }
-
-        public static Vector3 right
-        {
-            get { return new Vector3(1f, 0f, 0f); }
-        }
-
-        public static Vector3 forward
-        {
-            get { return new Vector3(0f, 0f, 1f); }
-        }
-
-        public float magnitude
-        {
-            get { return (float)Math.Sqrt(x * x + y * y + z * z); }
-        }
-
-        public static float Distance(Vector3 a, Vector3 b)
-        {
-            return (a - b).magnitude;
         }
 
         /// <summary>
@@ -152,26 +73,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        }
-
-        public static Vector3 operator -(Vector3 a)
-        {
-            return new Vector3(-a.x, -a.y, -a.z);
-        }
-
-        public static Vector3 operator *(Vector3 a, float d)
-        {
-            return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public static Vector3 operator *(float d, Vector3 a)
-        {
-            return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public static Vector3 operator /(Vector3 a, float d)
-        {
-            return new Vector3(a.x / d, a.y / d, a.z / d);
         }
 
         public static bool operator ==(Vector3 a, Vector3 b)
@@ -236,63 +137,11 @@ namespace UnityEngine
             return AxisAngle(0f, 1f, 0f, y) * AxisAngle(1f, 0f, 0f, x) * AxisAngle(0f, 0f, 1f, z);
         }
 
-        public static Quaternion Euler(Vector3 euler)
-        {
-            return Euler(euler.x, euler.y, euler.z);
-        }
-
         private static Quaternion AxisAngle(float ax, float ay, float az, float degrees)
         {
             double half = degrees * Math.PI / 360.0;
             float s = (float)Math.Sin(half);
             return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(half));
-        }
-
-        /// <summary>
-        /// Degrees in [0, 360), undoing Euler.
-        /// </summary>
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double m02 = 2.0 * (x * z + y * w);
-                double m10 = 2.0 * (x * y + z * w);
-                double m11 = 1.0 - 2.0 * (x * x + z * z);
-                double m12 = 2.0 * (y * z - x * w);
-                double m20 = 2.0 * (x * z - y * w);
-                double m22 = 1.0 - 2.0 * (x * x + y * y);
-                double m00 = 1.0 - 2.0 * (y * y + z * z);
-                double ex;
-                double ey;
-                double ez;
-                if (Math.Abs(m12) < 0.999999)
-                {
-                    ex = Math.Asin(-m12);
-                    ey = Math.Atan2(m02, m22);
-                    ez = Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    ex = m12 < 0 ? Math.PI / 2 : -Math.PI / 2;
-                    ey = Math.Atan2(-m20, m00);
-                    ez = 0.0;
-                }
-                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-            }
-            set
-            {
-                this = Euler(value.x, value.y, value.z);
-            }
-        }
-
-        private static float Degrees(double radians)
-        {
-            double d = radians * 180.0 / Math.PI % 360.0;
-            if (d < 0)
-            {
-                d += 360.0;
-            }
-            return (float)(d >= 359.99995 ? 0.0 : d);
         }
 
         public static float Dot(Quaternion a, Quaternion b)
@@ -333,12 +182,6 @@ namespace UnityEngine
                 a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
                 a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
                 a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            Quaternion p = q * new Quaternion(v.x, v.y, v.z, 0f) * new Quaternion(-q.x, -q.y, -q.z, q.w);
-            return new Vector3(p.x, p.y, p.z);
         }
 
         public static bool operator ==(Quaternion a, Quaternion b)
@@ -387,43 +230,14 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b) : this(r, g, b, 1f)
-        {
-        }
-
         public static Color white
         {
             get { return new Color(1f, 1f, 1f, 1f); }
         }
 
-        public static Color black
-        {
-            get { return new Color(0f, 0f, 0f, 1f); }
-        }
-
-        public static Color red
-        {
-            get { return new Color(1f, 0f, 0f, 1f); }
-        }
-
-        public static Color green
-        {
-            get { return new Color(0f, 1f, 0f, 1f); }
-        }
-
         public static Color yellow
         {
             get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); }
-        }
-
-        public static Color gray
-        {
-            get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-        }
-
-        public static Color clear
-        {
-            get { return new Color(0f, 0f, 0f, 0f); }
         }
 
         /// <summary>
@@ -493,8 +307,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-
         public static float Pow(float f, float p)
         {
             return (float)Math.Pow(f, p);
@@ -508,11 +320,6 @@ namespace UnityEngine
             return (int)Math.Round(f);
         }
 
-        public static int FloorToInt(float f)
-        {
-            return (int)Math.Floor(f);
-        }
-
         public static int CeilToInt(float f)
         {
             return (int)Math.Ceiling(f);
@@ -523,52 +330,14 @@ namespace UnityEngine
             return value < min ? min : value > max ? max : value;
         }
 
-        public static int Clamp(int value, int min, int max)
-        {
-            return value < min ? min : value > max ? max : value;
-        }
-
         public static float Clamp01(float value)
         {
             return Clamp(value, 0f, 1f);
         }
 
-        public static float Abs(float f)
-        {
-            return Math.Abs(f);
-        }
-
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
-        }
-
-        public static float Min(float a, float b)
-        {
-            return a < b ? a : b;
-        }
-
-        public static int Min(int a, int b)
-        {
-            return a < b ? a : b;
-        }
-
         public static float Max(float a, float b)
         {
             return a > b ? a : b;
-        }
-
-        public static int Max(int a, int b)
-        {
-            return a > b ? a : b;
-        }
-
-        /// <summary>
-        /// t is clamped to [0, 1].
-        /// </summary>
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
         }
     }
 
@@ -576,14 +345,6 @@ namespace UnityEngine
     {
         private static readonly object gate = new object();
         private static System.Random random = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            lock (gate)
-            {
-                random = new System.Random(seed);
-            }
-        }
 
         /// <summary>
         /// max is exclusive; min when max is not above it.
@@ -604,17 +365,6 @@ namespace UnityEngine
             lock (gate)
             {
                 return min + (float)random.NextDouble() * (max - min);
-            }
-        }
-
-        public static float value
-        {
-            get
-            {
-                lock (gate)
-                {
-                    return (float)random.NextDouble();
-                }
             }
         }
     }

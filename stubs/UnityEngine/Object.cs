@@ -36,11 +36,6 @@ namespace UnityEngine
             objectName = value;
         }
 
-        public int GetInstanceID()
-        {
-            return id;
-        }
-
         public override int GetHashCode()
         {
             return id;
@@ -98,24 +93,9 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent);
+            return (T)Cloner.Clone(original);
         }
 
         public static void Destroy(Object obj)
@@ -138,16 +118,6 @@ namespace UnityEngine
                 return o;
             }
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> found = new List<T>();
-            foreach (Object o in Find(typeof(T)))
-            {
-                found.Add((T)o);
-            }
-            return found.ToArray();
         }
 
         private static IEnumerable<Object> Find(Type type)

@@ -30,7 +30,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            Ray ray = new Ray(position, Vector3.forward);
+            Ray ray = new Ray();
             ray.target = Input.aimed;
             return ray;
         }
@@ -39,31 +39,11 @@ namespace UnityEngine
     public struct Ray
     {
         internal GameObject target;
-
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction;
-            target = null;
-        }
-
-        public Vector3 origin { get; set; }
-
-        public Vector3 direction { get; set; }
     }
 
     public struct RaycastHit
     {
         public float distance { get; set; }
-
-        public Vector3 point { get; set; }
-
-        public Collider collider { get; internal set; }
-
-        public Transform transform
-        {
-            get { return collider is null ? null : collider.transform; }
-        }
     }
 
     public class Collider : Component
@@ -75,7 +55,6 @@ namespace UnityEngine
         public bool enabled
         {
             get { return isEnabled; }
-            set { isEnabled = value; }
         }
 
         /// <summary>
@@ -90,9 +69,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            hitInfo.collider = this;
             hitInfo.distance = HitDistance;
-            hitInfo.point = transform.position;
             return true;
         }
     }
@@ -100,18 +77,11 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         private Vector3 boxSize = Vector3.one;
-        private Vector3 boxCenter = Vector3.zero;
 
         public Vector3 size
         {
             get { return boxSize; }
             set { boxSize = value; }
-        }
-
-        public Vector3 center
-        {
-            get { return boxCenter; }
-            set { boxCenter = value; }
         }
     }
 

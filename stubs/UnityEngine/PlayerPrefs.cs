@@ -33,11 +33,6 @@ namespace UnityEngine
             Load();
         }
 
-        public static string GetString(string key)
-        {
-            return GetString(key, string.Empty);
-        }
-
         public static string GetString(string key, string defaultValue)
         {
             object value;
@@ -49,11 +44,6 @@ namespace UnityEngine
             Values[key] = value ?? string.Empty;
         }
 
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             object value;
@@ -63,37 +53,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value)
         {
             Values[key] = value;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            object value;
-            return Values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = value;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         /// <summary>

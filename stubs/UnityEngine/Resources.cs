@@ -11,23 +11,9 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset() : this(string.Empty)
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            data = Encoding.UTF8.GetBytes(text ?? string.Empty);
-        }
-
         internal TextAsset(byte[] data)
         {
             this.data = data;
-        }
-
-        public byte[] bytes
-        {
-            get { return (byte[])data.Clone(); }
         }
 
         /// <summary>
@@ -53,11 +39,6 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             return Load(path, typeof(T)) as T;
-        }
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
         }
 
         public static Object Load(string path, Type systemTypeInstance)

@@ -10,8 +10,6 @@ namespace UnityEngine.SocialPlatforms
     {
         void Authenticate(Action<bool> callback);
 
-        bool authenticated { get; }
-
         string userName { get; }
 
         string id { get; }

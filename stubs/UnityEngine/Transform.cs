@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Transform, an object's place in the hierarchy. position is the
 // sum of localPosition up the parent chain (parent rotation and scale are not applied to it).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -41,18 +40,6 @@ namespace UnityEngine
             set { localRotationValue = parentTransform is null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotationValue.eulerAngles; }
-            set { localRotationValue = Quaternion.Euler(value.x, value.y, value.z); }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
-        }
-
         public Vector3 localScale
         {
             get { return localScaleValue; }
@@ -67,11 +54,6 @@ namespace UnityEngine
         {
             get { return parentTransform; }
             set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
         }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -99,19 +81,6 @@ namespace UnityEngine
             {
                 position = worldPosition;
                 rotation = worldRotation;
-            }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentTransform is not null)
-                {
-                    t = t.parentTransform;
-                }
-                return t;
             }
         }
 
@@ -157,19 +126,6 @@ namespace UnityEngine
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
             localRotationValue = localRotationValue * Quaternion.Euler(xAngle, yAngle, zAngle);
-        }
-
-        public void Rotate(Vector3 eulerAngles)
-        {
-            Rotate(eulerAngles.x, eulerAngles.y, eulerAngles.z);
-        }
-
-        /// <summary>
-        /// Over a copy of the children list, so children may be moved or destroyed meanwhile.
-        /// </summary>
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
     }
 }

@@ -4,13 +4,12 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -84,11 +83,6 @@ namespace UnityEngine
             get { return isDone && data != null ? data : new byte[0]; }
         }
 
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(bytes); }
-        }
-
         /// <summary>
         /// A Texture2D holding the downloaded bytes (not decoded, 2x2), or null before done or on
         /// error.
@@ -108,10 +102,6 @@ namespace UnityEngine
                 }
                 return image;
             }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
