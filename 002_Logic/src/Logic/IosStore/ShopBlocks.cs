@@ -26,7 +26,7 @@ namespace Logic.IosStore
 
         protected void ShowShop()
         {
-            DoGlobalEvent("on_shop_show", Shop, Controller.Balance, SaveData.Get("choose_game_board", string.Empty));
+            DoGlobalEvent("on_shop_show", Shop, Controller.Balance, SaveData.Get("choose_game_board", "ru.evrevex.sevens.atlasnaya"));
         }
 
         /// <summary>
