@@ -1,6 +1,6 @@
-// Stand-in for the app store's billing service: it answers unpaid. A purchase is refused and a
-// restore finds nothing, unless a test's own call (PayForTests) makes it pay; then a purchase is
-// granted with a receipt and a restore finds the items bought so.
+// Stand-in for the app store's billing service: it answers unpaid. A purchase raises no Purchased
+// (it is refused) and a restore finds nothing, unless a test's own call (PayForTests) makes it
+// pay; then a purchase is granted with a receipt and a restore finds the items bought so.
 using System;
 using System.Collections.Generic;
 
@@ -15,11 +15,6 @@ namespace Billing
         /// An item bought: its id and its receipt.
         /// </summary>
         public static event Action<string, string> Purchased;
-
-        /// <summary>
-        /// A purchase refused: the item's id.
-        /// </summary>
-        public static event Action<string> Failed;
 
         /// <summary>
         /// For tests only: true makes purchases go through; false answers unpaid again and forgets
@@ -38,7 +33,6 @@ namespace Billing
         {
             if (!paying)
             {
-                Failed?.Invoke(itemId);
                 return;
             }
             bought.Add(itemId);
@@ -46,15 +40,14 @@ namespace Billing
         }
 
         /// <summary>
-        /// Raises Purchased again for each item bought; returns how many.
+        /// Raises Purchased again for each item bought.
         /// </summary>
-        public static int Restore()
+        public static void Restore()
         {
             foreach (var itemId in bought.ToArray())
             {
                 Purchased?.Invoke(itemId, Receipt(itemId));
             }
-            return bought.Count;
         }
 
         private static string Receipt(string itemId)

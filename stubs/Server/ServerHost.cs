@@ -46,13 +46,11 @@ namespace Server
         public static int MoveDelayMs = 300;
 
         internal static readonly object Sync = new object();
-        internal static Random Random = new Random();
+        internal static readonly Random Random = new Random();
         internal static readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 
         private static HttpApi http;
         private static GameServer game;
-
-        public static bool IsRunning { get { lock (Sync) return game != null; } }
 
         /// <summary>Starts both listeners on background threads; returns once they listen.</summary>
         public static void Start()
@@ -93,12 +91,6 @@ namespace Server
             }
         }
 
-        /// <summary>Makes the deals and the computer's choices repeatable.</summary>
-        public static void Seed(int seed)
-        {
-            lock (Sync) Random = new Random(seed);
-        }
-
         /// <summary>The account of a uid (created when unknown). Read it while no request runs.</summary>
         public static Account GetAccount(string uid)
         {
@@ -108,11 +100,6 @@ namespace Server
         public static int GetBalance(string uid)
         {
             lock (Sync) return Get(uid).Balance;
-        }
-
-        public static void SetBalance(string uid, int balance)
-        {
-            lock (Sync) Get(uid).Balance = balance;
         }
 
         internal static Account Get(string uid)

@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine: coroutines and what they yield. null or any other value waits
-// for the next frame, WaitForSeconds for game time, WaitForEndOfFrame for the end of the frame (after
-// OnGUI), a Coroutine (or a nested IEnumerator) until it finishes, a WWW until it is done.
+// for the next frame, WaitForSeconds for game time, WaitForEndOfFrame for the end of the frame
+// (after OnGUI).
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -31,9 +30,7 @@ namespace UnityEngine
         {
             NextFrame,
             Seconds,
-            EndOfFrame,
-            Routine,
-            Poll
+            EndOfFrame
         }
 
         internal readonly MonoBehaviour owner;
@@ -42,8 +39,6 @@ namespace UnityEngine
         internal Wait wait;
         internal int eligibleFrame;
         internal double until;
-        internal Func<bool> poll;
-        private List<Coroutine> waiters;
         private bool running;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -62,67 +57,39 @@ namespace UnityEngine
                 return;
             }
             running = true;
+            bool more;
             try
             {
-                while (true)
-                {
-                    bool more;
-                    try
-                    {
-                        more = routine.MoveNext();
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogException(e);
-                        more = false;
-                    }
-                    if (done)
-                    {
-                        return;
-                    }
-                    if (!more)
-                    {
-                        Finish();
-                        return;
-                    }
-                    if (Schedule(routine.Current))
-                    {
-                        return;
-                    }
-                }
+                more = routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                more = false;
             }
             finally
             {
                 running = false;
             }
+            if (done)
+            {
+                return;
+            }
+            if (more)
+            {
+                Schedule(routine.Current);
+            }
+            else
+            {
+                done = true;
+            }
         }
 
         /// <summary>
-        /// Sets what the coroutine waits for; false when it can go on at once (a finished
-        /// coroutine was yielded).
+        /// Sets what the coroutine waits for.
         /// </summary>
-        private bool Schedule(object yielded)
+        private void Schedule(object yielded)
         {
-            Coroutine inner = yielded as Coroutine;
-            if (inner == null && yielded is IEnumerator)
-            {
-                inner = owner.StartCoroutine((IEnumerator)yielded);
-            }
-            if (inner != null)
-            {
-                if (inner.done)
-                {
-                    return false;
-                }
-                wait = Wait.Routine;
-                if (inner.waiters == null)
-                {
-                    inner.waiters = new List<Coroutine>();
-                }
-                inner.waiters.Add(this);
-                return true;
-            }
-
             eligibleFrame = Engine.frame + 1;
             if (yielded is WaitForSeconds)
             {
@@ -137,60 +104,18 @@ namespace UnityEngine
                     eligibleFrame = Engine.frame;
                 }
             }
-            else if (yielded is WWW)
-            {
-                WWW www = (WWW)yielded;
-                wait = Wait.Poll;
-                poll = () => www.isDone;
-            }
             else
             {
                 wait = Wait.NextFrame;
             }
-            return true;
         }
 
         /// <summary>
-        /// Coroutines that yielded this one go on at once.
-        /// </summary>
-        private void Finish()
-        {
-            done = true;
-            List<Coroutine> list = waiters;
-            waiters = null;
-            if (list == null)
-            {
-                return;
-            }
-            foreach (Coroutine waiter in list)
-            {
-                if (!waiter.done && waiter.wait == Wait.Routine)
-                {
-                    waiter.Advance();
-                }
-            }
-        }
-
-        /// <summary>
-        /// Ends the coroutine; those that yielded it go on in the next frame.
+        /// Ends the coroutine.
         /// </summary>
         internal void Stop()
         {
             done = true;
-            List<Coroutine> list = waiters;
-            waiters = null;
-            if (list == null)
-            {
-                return;
-            }
-            foreach (Coroutine waiter in list)
-            {
-                if (!waiter.done && waiter.wait == Wait.Routine)
-                {
-                    waiter.wait = Wait.NextFrame;
-                    waiter.eligibleFrame = Engine.frame + 1;
-                }
-            }
         }
     }
 }

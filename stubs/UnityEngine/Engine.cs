@@ -2,7 +2,7 @@
 // scene, runs frames with a fixed time step, feeds input and tells where saved data lives.
 //
 // One frame (Step): Time advances by Delta; pending Starts (creation order); Update; coroutines
-// waiting for the next frame, for seconds or for a WWW; OnGUI; coroutines waiting for the end of
+// waiting for the next frame or for seconds; OnGUI; coroutines waiting for the end of
 // the frame; then the frame's input is cleared and destroyed objects are removed. Life-cycle
 // methods are found by name on any access level, on the type or a base type. Exceptions in them
 // and in coroutines are logged with Debug.LogException and do not stop the loop.
@@ -405,14 +405,8 @@ namespace UnityEngine
                     case Coroutine.Wait.NextFrame:
                         go = !endOfFrame;
                         break;
-                    case Coroutine.Wait.Seconds:
+                    default: // Wait.Seconds
                         go = !endOfFrame && time + 1e-4 >= c.until;
-                        break;
-                    case Coroutine.Wait.Poll:
-                        go = !endOfFrame && c.poll();
-                        break;
-                    default:
-                        go = false;
                         break;
                 }
                 if (go)

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Reflection;
 using Logic.BaseBlocksLogic;
@@ -101,22 +100,15 @@ public abstract class AssignerBase : MonoBehaviour
         {
             return null;
         }
-        var values = new object[args.Length];
         for (int i = 0; i < args.Length; i++)
         {
             var type = parameters[i].ParameterType;
             if (args[i] == null ? type.IsValueType : !type.IsInstanceOfType(args[i]))
             {
-                if (!(args[i] is IConvertible) || !(type.IsPrimitive))
-                {
-                    return null;
-                }
-                values[i] = Convert.ChangeType(args[i], type);
-                continue;
+                return null;
             }
-            values[i] = args[i];
         }
-        return values;
+        return args;
     }
 }
 

@@ -18,7 +18,6 @@ public class LogicEventArgs : EventArgs
     public object this[int index]
     {
         get { return Args[index]; }
-        set { Args[index] = value; }
     }
 
     public override string ToString()
