@@ -194,6 +194,7 @@ public class AFJsonRpc : MonoBehaviour {
 				sendFailed = true;
 			}
 			if (sendFailed) {
+				busy = false;
 				yield return false;
 				yield break;
 			}
@@ -209,6 +210,8 @@ public class AFJsonRpc : MonoBehaviour {
 			
 			this.activeTimeRequest = false;
 			this.counterTimeRequest = 0;
+			// Only a retry keeps the request busy.
+			busy = www.isDone && www.exception != null && this.currentRequestCount < this.requestCount;
 			if (!www.isDone) {
 				OnHttpError (12345, null);
 				Debug.LogError ("TimeOut!!!");
@@ -231,7 +234,7 @@ public class AFJsonRpc : MonoBehaviour {
 					try {
 						JsonData data = JsonMapper.ToObject (response.Text);
 						try {
-							string error = (string)data ["error"];
+							string error = data ["error"].ToString ();
 							Debug.LogError (error);
 							OnJsonRpcError (data);
 						} catch {
@@ -324,7 +327,7 @@ public class AFJsonRpc : MonoBehaviour {
 
 		public void JsonRpcRequest (AFJsonRpcRequest request)
 		{
-				if (requestQueue.Count == 0) {
+				if (!Busy && requestQueue.Count == 0) {
 						WebRequest (getJsonRpcRequest (request.Method, request.Args));
 				} else {
 						requestQueue.Enqueue (request);

@@ -42,7 +42,7 @@ public class AfApi : MonoBehaviour {
 
 		public string ToUrlArgs () {
 			if (Args == null) Args = new Dictionary<string, object>();
-			Args.Add("id", Id.ToString());
+			Args["id"] = Id.ToString();
 			List<string> args = new List<string>();
 			foreach (string key in Args.Keys) args.Add(string.Format("{0}={1}", key, Uri.EscapeDataString(Args[key].ToString())));
 			return string.Join("&", args.ToArray());
@@ -55,13 +55,21 @@ public class AfApi : MonoBehaviour {
 			foreach (string key in Args.Keys)
 			{
 				if (Args[key].GetType() == typeof(int)) req_param.Add(string.Format("\"{0}\":{1}", key, Args[key]));
-				else if(Args[key].GetType() == typeof(string)) req_param.Add(string.Format("\"{0}\":\"{1}\"", key, Args[key]));
+				else if(Args[key].GetType() == typeof(string)) req_param.Add(string.Format("\"{0}\":{1}", key, ToJson(Args[key])));
 				else if(Args[key].GetType() == typeof(string[]) || Args[key].GetType() == typeof(int[]) || Args[key].GetType() == typeof(float[]) || Args[key].GetType() == typeof(double[])) req_param.Add(string.Format("\"{0}\":{1}", key, JsonMapper.ToJson(Args[key])));
 				else if(Args[key].GetType() == typeof(JsonData)) req_param.Add(string.Format("\"{0}\":{1}", key, ((JsonData)Args[key]).ToJson()));
+				else req_param.Add(string.Format("\"{0}\":{1}", key, ToJson(Args[key])));
 			}
 			result += string.Join(",", req_param.ToArray());
-			result += "}";
+			result = result.TrimEnd(',') + "}";
 			return result;
+		}
+		// A value alone, as the mapper writes it inside an object.
+		private static string ToJson (object value) {
+			JsonWriter writer = new JsonWriter ();
+			writer.Validate = false;
+			JsonMapper.ToJson (value, writer);
+			return writer.ToString ();
 		}
 		public string ToPOST (string par) {
 			

@@ -47,13 +47,13 @@ public class AfApiRoulette : GameComponent {
 					Debug.Log(" +++ "+apiresponse.Result.Result);
 					JsonData result = apiresponse.Result.ToJson();
 					try{
-						string error = (string)result["error"];
+						string error = result["error"] == null ? null : result["error"].ToString();
 						if(error==string.Empty || error==null){
 							OnJsonRpcResponse(result);
 						}else{
 							OnJsonRpcError(result);
 						}
-					}catch{
+					}catch(System.Collections.Generic.KeyNotFoundException){
 						OnJsonRpcResponse(result);
 					}
 				} catch (Exception exp) {

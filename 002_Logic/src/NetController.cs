@@ -40,7 +40,7 @@ public class NetController : GameComponent, IGameComponent {
         countRepeat = 0;
         // Init is sent only until a successful init reply sets IsInit.
         if (!IsInit) {
-            jsonRPC.GetHost(urlLast = string.Format("cmd={0}&uuid={1}&score={2}&username={3}&acc_type=0&acc_id=", "init", DeviceUID, Score = score, Name = username));
+            jsonRPC.GetHost(urlLast = string.Format("cmd={0}&uuid={1}&score={2}&username={3}&acc_type=0&acc_id=", "init", DeviceUID, Score = score, Uri.EscapeDataString(Name = username)));
         }
     }
 
@@ -64,7 +64,7 @@ public class NetController : GameComponent, IGameComponent {
 
     public void SetName(string name) {
         countRepeat = 0;
-        jsonRPC.GetHost(urlLast = string.Format("cmd={0}&uuid={1}&username={2}", "set_username", DeviceUID, Name = name));
+        jsonRPC.GetHost(urlLast = string.Format("cmd={0}&uuid={1}&username={2}", "set_username", DeviceUID, Uri.EscapeDataString(Name = name)));
     }
 
     //win - 1 - победа, 0 - проигрыш.

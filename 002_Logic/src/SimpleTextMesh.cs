@@ -55,8 +55,9 @@ public class SimpleTextMesh : GameComponent, IGameComponent {
             }
 
             //условие полного наполнения текущей строки, если да то начинаем новую строку 
-            if ((countLength += words[i].Length) > countCharInLine) {
-                countLength = words[i].Length;
+            // Each word is counted with the space after it.
+            if ((countLength += words[i].Length + 1) > countCharInLine + 1) {
+                countLength = words[i].Length + 1;
                 builder.AppendLine();
             }
             builder.Append(words[i] + " ");

@@ -88,7 +88,7 @@ public class SmoothMovement : MonoBehaviour {
 				counterTime = time;
 			yield return new WaitForEndOfFrame();
 			// Cubic ease-out: at half the time the node is 1-0.5^3 = 87.5% of the way.
-			node.localPosition =  Vector3.Lerp(from,to,1-Mathf.Pow(1-counterTime/time,3));
+			node.localPosition =  Vector3.Lerp(from,to,1-Mathf.Pow(1-(time > 0 ? counterTime/time : 1),3));
 		}
 		while(counterTime<time);
 		// The callback runs before PositionFrom is refreshed, so inside it PositionFrom still
@@ -106,7 +106,7 @@ public class SmoothMovement : MonoBehaviour {
 			if((counterTime += Time.deltaTime)>time)
 				counterTime = time;
 			yield return new WaitForEndOfFrame();
-			node.localScale =  Vector3.Lerp(from,to,1-Mathf.Pow(1-counterTime/time,3));
+			node.localScale =  Vector3.Lerp(from,to,1-Mathf.Pow(1-(time > 0 ? counterTime/time : 1),3));
 		}
 		while(counterTime<time);
 		if(null!=method)
@@ -123,7 +123,7 @@ public class SmoothMovement : MonoBehaviour {
 				counterTime = time;
 			yield return new WaitForEndOfFrame();
 			// Rotation uses a quadratic ease-out instead: 75% of the way at half the time.
-			node.localRotation =  Quaternion.Lerp(from,to,1-Mathf.Pow(1-counterTime/time,2));
+			node.localRotation =  Quaternion.Lerp(from,to,1-Mathf.Pow(1-(time > 0 ? counterTime/time : 1),2));
 		}
 		while(counterTime<time);
 		if(null!=method)

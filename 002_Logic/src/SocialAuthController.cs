@@ -86,7 +86,8 @@ public class SocialAuthController : GameComponent, IGameComponent
 
     /// <summary>
     /// Receives every VK call made through vkapi. Only a users_get response with no error counts as
-    /// success; any other response, wall.post included, takes the failure branch.
+    /// success; a users_get with no response fails here, one with an error fails in
+    /// doesResponseContainError, and other calls, wall.post included, report nothing.
     /// </summary>
     private void HandleVkResponseRecieved(object sender, VkResponseArgs e)
     {
@@ -117,7 +118,7 @@ public class SocialAuthController : GameComponent, IGameComponent
             }
             vkDataOk = true;
             OnResult(this, new LogicEventArgs("EventAuthed", VkData["id"].ToString(), VkData["first_name"].ToString() + " " + VkData["last_name"].ToString(), AuthType.VK, VkData["photo_200"].ToString()));
-        } else {
+        } else if (e.method == VkApiMethods.users_get && e.response == null) {
             Debug.LogError("VK >> GET USER DATA FAILED");
             OnResult(this, new LogicEventArgs("EventGetDataFAILED"));
         }

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Sevens.Tests
@@ -39,7 +40,9 @@ namespace Sevens.Tests
         [Fact]
         public void MatchLeftByQuittingIsResumedAtTheNextStart()
         {
-            var play = MatchTests.Deal("seven");
+            var play = new Play();
+            PlayerPrefs.SetString("my_name", "Tom, Jr");
+            MatchTests.Deal("seven", play);
             for (int i = 0; i < 200 && !MatchTests.PlayTurn(play); i++)
             {
                 play.Do("wait 0.5");
@@ -54,6 +57,7 @@ namespace Sevens.Tests
             var resumed = next.WaitFor("hand0:");
             Assert.Equal(hand.OrderBy(c => c), MatchTests.Hand(resumed).OrderBy(c => c));
             Assert.Contains("row0: ", resumed);
+            Assert.Contains("player0: Tom, Jr\n", resumed);
             Assert.DoesNotContain("[select_game]", resumed);
         }
     }

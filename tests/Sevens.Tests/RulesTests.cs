@@ -68,5 +68,32 @@ namespace Sevens.Tests
             Assert.Equal("seven", copy.NameGame);
             Assert.Equal(1, copy.Field.CountRun);
         }
+
+        [Fact]
+        public void FirstRunTakesTheFirstCardFromTheDeckWhenNoHandHoldsIt()
+        {
+            var manager = new SevensManager(7, new Card(5, 0, 5), 52, 3);
+            for (int i = 0; i < 2000 && manager.Deck.GetBone(5) == null; i++)
+            {
+                manager.Initialization();
+            }
+
+            Assert.Equal(1, manager.FirstRun());
+            Assert.Equal(new[] { 5 }, manager.Field.Field[0].Select(c => c.Id));
+            Assert.Equal(0, manager.Deck.Count);
+            Assert.All(manager.Players.Players, p => Assert.Equal(17, p.Count));
+        }
+
+        [Fact]
+        public void OnlineScoresAndHandsTurnToThisClientsSeat()
+        {
+            var state = new MpStateGame(1, 4, 52);
+            state.Initialization();
+            state.Parse("30|0|05|0102|030303|0|1|1|0|1");
+            state.Parse("54|-|-|100,200,300,400|,0304,,|1");
+
+            Assert.Equal(new[] { 200, 300, 400, 100 }, state.Score);
+            Assert.Equal(new[] { 3, 4 }, state.CardsPlayer[0].Select(c => c.Id));
+        }
     }
 }

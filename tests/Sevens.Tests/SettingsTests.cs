@@ -89,13 +89,18 @@ namespace Sevens.Tests
                     var hand = MatchTests.Hand(look);
                     foreach (var card in hand)
                     {
+                        // The other cards are clicked at once too: one card a turn is played.
                         play.Click(card);
+                        foreach (var other in hand.Where(c => c != card))
+                        {
+                            play.Do("click " + other);
+                        }
                         play.Do("wait 1");
                         var left = MatchTests.Hand(play.Look());
                         if (left.Length < hand.Length)
                         {
-                            Assert.Equal(new[] { card }, hand.Except(left));
-                            Assert.Matches("row[0-3]: .*" + card, play.Look());
+                            var played = Assert.Single(hand.Except(left));
+                            Assert.Matches("row[0-3]: .*" + played, play.Look());
                             return;
                         }
                     }

@@ -110,9 +110,9 @@ namespace SevensConsole
             string[] arrayScore = args[3].Split(new char[] { ',' });
             for (int i = 0; i < countPlayer; i++)
             {   
-                // Per-player fields in message 54 are ordered relative to this client's seat, so
-                // each index is rotated through GetRealId.
-                score[i] = int.Parse(arrayScore[GetRealId(i)]);
+                // Per-player fields in message 54 are in server seat order, so each seat is rotated
+                // through GetRealId to this client's view, as the cards below are.
+                score[GetRealId(i)] = int.Parse(arrayScore[i]);
             }
 
 

@@ -129,9 +129,8 @@ namespace SevensConsole
                 for (int j = 0; j < Players.Players.Length; j++)
                 {
                     Players.Players[i].Credits = int.Parse(dataName[0]);
-                    // A name containing ',' or '|' would be split incorrectly, because those
-                    // characters are separators in this section.
-                    Players.Players[i].Name = dataName[1];
+                    // The name is saved escaped, as ',', '|' and '#' are separators.
+                    Players.Players[i].Name = Uri.UnescapeDataString(dataName[1]);
                 }
             }
 			
@@ -194,7 +193,7 @@ namespace SevensConsole
                     syncString.Append("|");
                 }
 				
-                syncString.Append(Players.Players[i].Credits + "," + Players.Players[i].Name);
+                syncString.Append(Players.Players[i].Credits + "," + Uri.EscapeDataString(Players.Players[i].Name));
             }
 			
 			syncString.Append("#" + NameGame + "#" + Field.CountRun);
@@ -307,7 +306,7 @@ namespace SevensConsole
 
         public int FirstRun()
         {
-            // If FirstCard is not in the hand, null is passed on to Pull and Run.
+            // If FirstCard is in no hand (a card left in the deck), it is taken from the deck.
             Card cardFinded = null;
             Players.SetCurrentId(FindFirstPlayer());
             foreach (Card item in Players.Current.Collection)
@@ -317,7 +316,7 @@ namespace SevensConsole
                     cardFinded = item;
                 }
             }
-            Run(Players.Current.Pull(cardFinded));
+            Run(cardFinded != null ? Players.Current.Pull(cardFinded) : Deck.Pull(FirstCard));
 
             // Run has already advanced the turn, so this is the Id of the next seat, not of the
             // player who opened.

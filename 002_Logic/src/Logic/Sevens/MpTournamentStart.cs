@@ -13,12 +13,13 @@ namespace Logic.Sevens
 
 		public override void OnEnter(params object[] args)
 		{
-			this.countInitPlayer = 0;
-			// Coming back from the game menu, the dealing that already happened is not redone.
+			// Coming back from the game menu, the dealing that already happened is not redone, and
+			// the players' init replies still arriving go on counting.
 			if (args.Length > 0 && args[0] as string == "game_menu")
 			{
 				return;
 			}
+			this.countInitPlayer = 0;
 			base.DoGlobalEvent("on_button_enable", new object[0]);
 			base.DoGlobalEvent("on_reset", new object[0]);
 			base.DoGlobalEvent("on_deck_init", new object[]

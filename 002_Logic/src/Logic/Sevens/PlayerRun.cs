@@ -42,7 +42,7 @@ namespace Logic.Sevens
                 bool HasButtonUp =  (bool) args[4];
                 CardUnity cardUnity = args[2] as CardUnity;
                 // Click mode plays at once; drag mode plays only on button release. A card that
-                // fails the drag check is turned back.
+                // fails the drag check is turned back, unless click mode has just played it.
                 if (MainSettings.CardClick && !MainSettings.CardMoves &&
                     Manager.CheckInclude(this.availableCards, cardUnity.Card))
                 {
@@ -55,7 +55,7 @@ namespace Logic.Sevens
                     selectedCard = cardUnity;
                     FieldClick();
                 }
-                else
+                else if (this.resolution)
                 {
                     DoGlobalEvent("on_player_reverse_card", cardUnity);
                 }
