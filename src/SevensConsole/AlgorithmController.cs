@@ -18,8 +18,8 @@ namespace SevensConsole
         public Card GetOptimalChoice(FieldCollection field, Player player)
         {
             List<Card> fieldAvailable = field.GetAvailable();
-            List<Card> fierldEmpty = field.GetEmpty();
-            List<Card> playerAvailable = player.GetAvailable(fieldAvailable, fierldEmpty);
+            List<Card> fieldEmpty = field.GetEmpty();
+            List<Card> playerAvailable = player.GetAvailable(fieldAvailable, fieldEmpty);
 
             return playerAvailable.SelectRandom();
         }

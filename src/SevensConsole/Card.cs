@@ -49,11 +49,11 @@ namespace SevensConsole
             return Suit == card.Suit && Math.Abs(Difference(card)) == 1;
         }
 
-		public bool CheckPairing(List<Card> card)
+		public bool CheckPairing(List<Card> cards)
 		{
-			for (int i = 0; i < card.Count; i++)
+			for (int i = 0; i < cards.Count; i++)
 			{
-				if (CheckPairing(card[i])) return true;
+				if (CheckPairing(cards[i])) return true;
 			}
 
 			return false;

@@ -31,13 +31,13 @@ namespace SevensConsole
         /// Keeps the player's cards that pair with at least one available field card, in player
         /// order.
         /// </summary>
-        public static List<Card> GetAvailable(List<Card> playerCollection, List<Card> fierldAvailable)
+        public static List<Card> GetAvailable(List<Card> playerCollection, List<Card> fieldAvailable)
         {
             List<Card> collection = new List<Card>();
             {
                 foreach (var card in playerCollection)
                 {
-                    if (card.CheckPairing(fierldAvailable)) collection.Add(card);
+                    if (card.CheckPairing(fieldAvailable)) collection.Add(card);
                 }
             }
 

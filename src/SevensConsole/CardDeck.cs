@@ -67,14 +67,14 @@ namespace SevensConsole
         /// </summary>
         public List<Card> PullRandom(int countElements)
         {
-            List<Card> objects = new List<Card>();
+            List<Card> cards = new List<Card>();
             for (int i = 0; i < countElements; i++)
             {
                 var index = random.Next(0, Count);
-                objects.Add(Collection[index]);
+                cards.Add(Collection[index]);
                 Collection.RemoveAt(index);
             }
-            return objects;
+            return cards;
         }
 
         public override string ToString()

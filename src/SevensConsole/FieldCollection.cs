@@ -22,10 +22,10 @@ namespace SevensConsole
 		public FieldCollection (Card firstCard)
 		{
 			this.FirstCard = firstCard;
-			this.Field = new LinkedList<Card>[4];
-			this.initCardField = new Card[4];
+			this.Field = new LinkedList<Card>[Card.CountSuit];
+			this.initCardField = new Card[Card.CountSuit];
 			
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < Card.CountSuit; i++)
 			{
 				Field[i] = new LinkedList<Card>();
 			}
@@ -48,7 +48,7 @@ namespace SevensConsole
 				}
             }
 			
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < Card.CountSuit; i++)
 			{
 				Field[i].Clear();
 			}

@@ -10,7 +10,7 @@ namespace SevensConsole
     {
         public const float TimeWaitPlayer = 35;
 
-        private int cardRunIndex;
+        private int cardRunId;
 
         private int countPlayer;
 
@@ -143,8 +143,8 @@ namespace SevensConsole
             // An empty card field leaves CardRun holding the previous value.
             if (args[2].Length > 0)
             {
-                cardRunIndex = int.Parse(args[2]);
-                CardRun = Deck.GetBone(cardRunIndex);
+                cardRunId = int.Parse(args[2]);
+                CardRun = Deck.GetBone(cardRunId);
             }
             CountDeck = int.Parse(args[5]);
             // IndexPlayer is set before SetPlayers and ConvertToArray use it, and CardsId is

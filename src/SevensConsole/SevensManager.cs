@@ -307,16 +307,16 @@ namespace SevensConsole
         public int FirstRun()
         {
             // If FirstCard is in no hand (a card left in the deck), it is taken from the deck.
-            Card cardFinded = null;
+            Card foundCard = null;
             Players.SetCurrentId(FindFirstPlayer());
             foreach (Card item in Players.Current.Collection)
             {
                 if (item.Equals(FirstCard))
                 {
-                    cardFinded = item;
+                    foundCard = item;
                 }
             }
-            Run(cardFinded != null ? Players.Current.Pull(cardFinded) : Deck.Pull(FirstCard));
+            Run(foundCard != null ? Players.Current.Pull(foundCard) : Deck.Pull(FirstCard));
 
             // Run has already advanced the turn, so this is the Id of the next seat, not of the
             // player who opened.
