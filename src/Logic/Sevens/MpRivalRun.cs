@@ -7,7 +7,7 @@ namespace Logic.Sevens
 	{
 		public MpRivalRun()
 		{
-			this.NameManiBlock = "mp_select_run";
+			this.NameMainBlock = "mp_select_run";
 		}
 
 		protected override void GotoLoby()

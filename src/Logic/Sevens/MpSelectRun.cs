@@ -15,16 +15,16 @@ namespace Logic.Sevens
 			{
 				// A player holding zero cards means the round is over, so the next move is not
 				// computed.
-				if (this.CheckRivelHaveEndedCards())
+				if (this.CheckRivalHaveEndedCards())
 				{
 					base.SetActiveLogic("mp_r", new object[0]);
 				}
 				else
 				{
-					List<Card> available = this.MManager.Field.GetAvailable();
+					List<Card> availableField = this.MManager.Field.GetAvailable();
 					this.Manager.MainPlayer.Collection = this.MManager.Cards;
-					List<Card> available2 = this.Manager.MainPlayer.GetAvailable(available, this.MManager.Field.GetEmpty());
-					this.SelectLogicBlock(available2, this.MManager.GetRealId(this.MManager.IndexActive));
+					List<Card> availablePlayer = this.Manager.MainPlayer.GetAvailable(availableField, this.MManager.Field.GetEmpty());
+					this.SelectLogicBlock(availablePlayer, this.MManager.GetRealId(this.MManager.IndexActive));
 				}
 			}
 			else
@@ -50,7 +50,7 @@ namespace Logic.Sevens
 			});
 		}
 
-		private bool CheckRivelHaveEndedCards()
+		private bool CheckRivalHaveEndedCards()
 		{
 			for (int i = 0; i < this.MManager.Players.Length; i++)
 			{

@@ -48,8 +48,7 @@ namespace Logic.Sevens
 
 		public override void End(params object[] args)
 		{
-			string key;
-			switch (key = (args[0] as string))
+			switch (args[0] as string)
 			{
 			case "end_deck_init":
 				base.DoGlobalEvent("on_deck_pull", new object[]
@@ -81,7 +80,7 @@ namespace Logic.Sevens
 		{
 			// Each player gets an equal share; e.g. 36 cards / 2 players = 18, and a remainder
 			// stays in the pulled list.
-			int num = this.Manager.CountInDeck / this.Controller.PlayerCount;
+			int cardsPerPlayer = this.Manager.CountInDeck / this.Controller.PlayerCount;
 			for (int i = 0; i < this.Controller.PlayerCount; i++)
 			{
 				List<Card> list;
@@ -93,16 +92,16 @@ namespace Logic.Sevens
 				}
 				else
 				{
-					list = this.MManager.GetEmptyCollection(num);
+					list = this.MManager.GetEmptyCollection(cardsPerPlayer);
 				}
 				base.DoGlobalEvent("on_player_init", new object[]
 				{
 					i,
 					list,
-					result.GetRange(0, num),
+					result.GetRange(0, cardsPerPlayer),
 					i * 0.75f
 				});
-				result.RemoveRange(0, num);
+				result.RemoveRange(0, cardsPerPlayer);
 			}
 			base.DoGlobalEvent("on_wait_pause", new object[]
 			{

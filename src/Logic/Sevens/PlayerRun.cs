@@ -8,7 +8,7 @@ namespace Logic.Sevens
     {
         private List<Card> availableCards;
 
-        private bool resolution;
+        private bool canMove;
 
         public PlayerRun()
         {
@@ -19,7 +19,7 @@ namespace Logic.Sevens
 
         public override void OnEnter(params object[] args)
         {
-            this.resolution = true;
+            this.canMove = true;
             this.selectedCard = null;
             this.availableCards = args[0] as List<Card>;
             // With an empty hand there is no move, so a short pause leads to SkipRun.
@@ -36,7 +36,7 @@ namespace Logic.Sevens
 
         public override void Button(params object[] args)
         {
-            if (this.resolution && ((args[1] as string) == "card"))
+            if (this.canMove && ((args[1] as string) == "card"))
             {
                 bool HasHandClicked = (bool) args[3];
                 bool HasButtonUp =  (bool) args[4];
@@ -55,7 +55,7 @@ namespace Logic.Sevens
                     selectedCard = cardUnity;
                     FieldClick();
                 }
-                else if (this.resolution)
+                else if (this.canMove)
                 {
                     DoGlobalEvent("on_player_reverse_card", cardUnity);
                 }
@@ -126,7 +126,7 @@ namespace Logic.Sevens
                     return;
                 }
             }
-            if (this.resolution && Manager.CheckInclude(this.availableCards, cardUnity.Card))
+            if (this.canMove && Manager.CheckInclude(this.availableCards, cardUnity.Card))
             {
                 this.selectedCard = cardUnity;
                 DoGlobalEvent("on_select_bone", cardUnity.Id);
@@ -140,7 +140,7 @@ namespace Logic.Sevens
             // match RivalRun.Run.
             if (this.selectedCard)
             {
-                this.resolution = false;
+                this.canMove = false;
                 Run(this.selectedCard.Card);
                 Manager.Players.Current.Pull(this.selectedCard.Card);
                 DoGlobalEvent("on_player_pull", Manager.IndexPlayer, this.selectedCard.Card);

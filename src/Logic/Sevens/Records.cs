@@ -63,7 +63,7 @@ namespace Logic.Sevens
             switch (args[0] as string)
             {
                 case "response_ok":
-                    ResponceOk(args[1] as JsonData);
+                    ResponseOk(args[1] as JsonData);
                     break;
 
                 case "response_error":
@@ -97,7 +97,7 @@ namespace Logic.Sevens
         {
         }
 
-        private void ResponceOk(JsonData data)
+        private void ResponseOk(JsonData data)
         {
             switch ((string)data["cmd"])
             {
@@ -124,14 +124,14 @@ namespace Logic.Sevens
         /// The name is saved locally before the server confirms it, then the socket is started with
         /// a heartbeat and the set-name call sent.
         /// </summary>
-        private void CheckName(string str)
+        private void CheckName(string name)
         {
-            SaveData.Set("my_name", str);
+            SaveData.Set("my_name", name);
             DoGlobalEvent("on_socket", "hard_bit", true);
             DoGlobalEvent("on_socket", "init");
 
             DoGlobalEvent("on_record_loading", true);
-            DoGlobalEvent("on_rpc_set_name", str);
+            DoGlobalEvent("on_rpc_set_name", name);
         }
 
         private void SetNameError(JsonData jsonData)

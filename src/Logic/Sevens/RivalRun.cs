@@ -10,10 +10,10 @@ namespace Logic.Sevens
         private int currentId;
         public RivalRun()
         {
-            this.NameManiBlock = "main_block";
+            this.NameMainBlock = "main_block";
         }
 
-        public string NameManiBlock { get; set; }
+        public string NameMainBlock { get; set; }
 
         public override void OnEnter(params object[] args)
         {
@@ -45,7 +45,7 @@ namespace Logic.Sevens
                     // The turn is not advanced while the menu is open; end_menu_close resumes it.
                     if (!IsWait)
                     {
-                        SetActiveLogic(NameManiBlock, "rival_run");
+                        SetActiveLogic(NameMainBlock, "rival_run");
                     }
                     break;
                 case "end_wait_before_run":

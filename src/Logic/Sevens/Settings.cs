@@ -80,23 +80,20 @@ namespace Logic.Sevens
             if (MainSettings.CardClick)
             {
                 MainSettings.CardDoubleClick = true;
-                bool buff = false;
-                MainSettings.CardClick = buff;
-                MainSettings.CardMoves = buff;
+                MainSettings.CardClick = false;
+                MainSettings.CardMoves = false;
             }
             else if (MainSettings.CardDoubleClick)
             {
                 MainSettings.CardMoves = true;
-                bool buff = false;
-                MainSettings.CardClick = buff;
-                MainSettings.CardDoubleClick = buff;
+                MainSettings.CardClick = false;
+                MainSettings.CardDoubleClick = false;
             }
             else if (MainSettings.CardMoves)
             {
                 MainSettings.CardClick = true;
-                bool buff = false;
-                MainSettings.CardDoubleClick = buff;
-                MainSettings.CardMoves = buff;
+                MainSettings.CardDoubleClick = false;
+                MainSettings.CardMoves = false;
             }
 
             // All three flags are saved every time, so the stored state always matches the

@@ -95,14 +95,14 @@ namespace Logic.Sevens
                     sentBindReq = false;
 
                     string response = args [2] as string;
-                    string[] array = response.Split ('|');
+                    string[] fields = response.Split ('|');
 
                     // A name from the server is taken only when none is set locally.
-                    if (Controller.UserName.Length == 0 && array [3].Length > 0) {
-                        Controller.UserName = array [3];
+                    if (Controller.UserName.Length == 0 && fields [3].Length > 0) {
+                        Controller.UserName = fields [3];
                     }
 
-                    Controller.PvpScore = int.Parse (array [4]);
+                    Controller.PvpScore = int.Parse (fields [4]);
 
                     Close ();
                     break;
@@ -119,11 +119,11 @@ namespace Logic.Sevens
         /// </summary>
         public override void End(params object[] args)
         {
-            object[] item = args[1] as object[];
+            object[] payload = args[1] as object[];
             switch ((string)args[0])
             {
                 case "end_auth_ok":
-                    AuthorizationOk(item);
+                    AuthorizationOk(payload);
                     break;
                 case "end_data_fail":
                 case "end_auth_fail":

@@ -219,8 +219,7 @@ namespace Logic.Sevens
         {
             get
             {
-                var cardD = SaveData.Get("choose_game_board", string.Empty);
-                switch (cardD)
+                switch (SaveData.Get("choose_game_board", string.Empty))
                 {
                     case "ru.evrevex.sevens.rococo":
                         return "rococo";

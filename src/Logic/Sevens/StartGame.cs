@@ -21,29 +21,29 @@ namespace Logic.Sevens
                 case "seven":
                     // The code game, the deck size and the card the round starts from; other names
                     // leave Manager unset, and the NameGame line below then fails.
-                    StartGameParamms(7, 52, new Card(5, 0, 5));
+                    StartGameParams(7, 52, new Card(5, 0, 5));
                     break;
                 case "nine":
-                    StartGameParamms(9, 36,new Card(3,0,7));
+                    StartGameParams(9, 36,new Card(3,0,7));
                     break;
             }
             Manager.NameGame = this.Controller.NameGame;
         }
 
-        private void StartGameParamms(int codeGame, int countCards, Card firstCard)
+        private void StartGameParams(int codeGame, int countCards, Card firstCard)
         {
             int credit = Account.StartGame();
             this.Controller.Manager = new SevensManager(codeGame, firstCard, countCards, this.Controller.PlayerCount);
             Manager.SetNames(GameTextManager.textPlayersName.Split(';'));
-            string str = this.SaveData.Get("my_name", string.Empty);
-            if (str.Length > 0)
+            string myName = this.SaveData.Get("my_name", string.Empty);
+            if (myName.Length > 0)
             {
-                Manager.SetMyName(str);
+                Manager.SetMyName(myName);
             }
             Manager.SetCredits(credit);
             // The human player is always seat 0, and the forced bet is always 50.
             Manager.IndexPlayer = 0;
-            Manager.Bet = 50;
+            Manager.Bet = PlayerAccount.Bet;
             DoGlobalEvent("on_game_start", Manager.CodeGame);
             DoGlobalEvent("on_bank", "sync", credit, 0);
             DoGlobalEvent("on_field_init", countCards);

@@ -16,15 +16,15 @@ namespace Logic.Sevens
             DoGlobalEvent("on_deck_sync", Manager.CountInDeck, SaveData.Get("show_select_card", "satin"));
             DoGlobalEvent("on_deck_pull", Manager.CountInDeck);
             // Credits are indexed by player Id, so the Ids must run from 0 to Count-1.
-            var arr = new int[Manager.Players.Count];
+            var credits = new int[Manager.Players.Count];
             foreach (var player in Manager.Players.Players)
             {
-                arr[player.Id] = player.Credits;
+                credits[player.Id] = player.Credits;
             }
 
             UnityEngine.Debug.LogError(Manager.Players.Count);
 
-            DoGlobalEvent("on_bank", "sync", arr, Manager.CreditBank);
+            DoGlobalEvent("on_bank", "sync", credits, Manager.CreditBank);
 
             foreach (Player player in Manager.Players.Players)
             {

@@ -66,10 +66,10 @@ namespace Logic.Sevens
 
         private void CloseMessage()
         {
-            int[] su = Manager.GetBankWin(indexPlayerWin);
+            int[] credits = Manager.GetBankWin(indexPlayerWin);
             DoGlobalEvent("on_message_hide");
-            DoGlobalEvent("on_bank", "set", su, 0);
-            DebugF.LogError("bank: {0}; credits {1};", Utils.ToString(su), Manager.CreditBank);
+            DoGlobalEvent("on_bank", "set", credits, 0);
+            DebugF.LogError("bank: {0}; credits {1};", Utils.ToString(credits), Manager.CreditBank);
             // A negative balance after payout ends the match; otherwise another tournament starts
             // after the curtain.
             foreach (Player player in Manager.Players)
