@@ -37,7 +37,7 @@ namespace Logic.Sevens
             switch (args[0] as string)
             {
                 case "end_exit":
-                    GotoLoby();
+                    GotoLobby();
                     break;
                 case "end_music":
                     SwitchMusic();
@@ -97,7 +97,7 @@ namespace Logic.Sevens
         /// Clearing sync_game and sync_account stops a match left through the menu from being
         /// resumed.
         /// </summary>
-        protected virtual void GotoLoby()
+        protected virtual void GotoLobby()
         {
             DoGlobalEvent("on_curtain_back_set", 1f, 0f);
             IsRestart = true;

@@ -66,8 +66,7 @@ namespace Logic.Sevens
 		/// </summary>
 		public override void Button(params object[] args)
 		{
-			string key;
-			switch (key = (args[1] as string))
+			switch (args[1] as string)
 			{
 			case "new_game":
 				base.DoGlobalEvent("on_curtain_fore_set", new object[]
@@ -144,8 +143,7 @@ namespace Logic.Sevens
 		/// </summary>
 		public override void End(params object[] args)
 		{
-			string key;
-			switch (key = (args[0] as string))
+			switch (args[0] as string)
 			{
 			case "end_curtain_new_game":
 				this.NewGame();

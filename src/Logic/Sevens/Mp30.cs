@@ -23,8 +23,7 @@ namespace Logic.Sevens
 
 		public override void End(params object[] args)
 		{
-			string key;
-			switch (key = (args[0] as string))
+			switch (args[0] as string)
 			{
 			case "end_player_pull":
 				base.DoGlobalEvent("on_field_init", new object[]

@@ -29,13 +29,13 @@ namespace Logic.Sevens
 			if (this.MManager.IndexPlayer == this.MManager.IndexActive)
 			{
 				Debug.LogError("------------------------------");
-				List<Card> available = this.MManager.Field.GetAvailable();
+				List<Card> fieldAvailable = this.MManager.Field.GetAvailable();
 				this.Manager.MainPlayer.Collection = this.MManager.Cards;
-				List<Card> available2 = this.Manager.MainPlayer.GetAvailable(available, this.MManager.Field.GetEmpty());
+				List<Card> available = this.Manager.MainPlayer.GetAvailable(fieldAvailable, this.MManager.Field.GetEmpty());
 				int realId = this.MManager.GetRealId(this.MManager.IndexActive);
 				// With no playable card the local player draws ("bone_add") while the deck has
 				// cards and skips once it is empty.
-				if (available2.Count == 0)
+				if (available.Count == 0)
 				{
 					if (this.MManager.CountDeck == 0)
 					{
@@ -57,7 +57,7 @@ namespace Logic.Sevens
 				{
 					base.SetActiveLogic("mp_player_run", new object[]
 					{
-						available2
+						available
 					});
 				}
 			}

@@ -52,8 +52,7 @@ namespace Logic.Sevens
 
 		public override void Mod(params object[] args)
 		{
-			string key;
-			switch (key = (args[0] as string))
+			switch (args[0] as string)
 			{
 			case "curtain_enter":
 				base.DoGlobalEvent("on_socket_queue", new object[]
@@ -69,8 +68,7 @@ namespace Logic.Sevens
 
 		public override void Response(params object[] args)
 		{
-			string key;
-			switch (key = (args[1] as string))
+			switch (args[1] as string)
 			{
 			case "init_ok":
 				base.DoGlobalEvent("on_socket", new object[]
@@ -105,7 +103,7 @@ namespace Logic.Sevens
 				});
 				break;
 			case "multiplayer_select_ok":
-				this.RoomConection(args[2] as string);
+				this.RoomConnection(args[2] as string);
 				break;
 			case "multiplayer_select_fail":
 				base.DoGlobalEvent("on_message_mp", new object[]
@@ -144,9 +142,9 @@ namespace Logic.Sevens
 		/// Field [2] of the reply is the balance; only a positive balance proceeds to the
 		/// multiplayer check.
 		/// </summary>
-		private void CheckBalance(string responce)
+		private void CheckBalance(string response)
 		{
-			if (int.Parse(responce.Split(new char[]
+			if (int.Parse(response.Split(new char[]
 			{
 				'|'
 			})[2]) > 0)
@@ -211,7 +209,7 @@ namespace Logic.Sevens
 					"select_game",
 					this.MManager.NumberGame,
 					this.MManager.CountPlayer.ToString(),
-					50
+					PlayerAccount.Bet
 				});
 			}
 		}
@@ -220,9 +218,9 @@ namespace Logic.Sevens
 		/// Field [2] of the select reply is the room id, stored so a later reconnect can resume
 		/// that room.
 		/// </summary>
-		private void RoomConection(string responce)
+		private void RoomConnection(string response)
 		{
-			this.Controller.RoomID = responce.Split(new char[]
+			this.Controller.RoomID = response.Split(new char[]
 			{
 				'|'
 			})[2];

@@ -105,10 +105,10 @@ namespace Logic.Sevens
 
 
         /// <summary>
-        /// c goes to the game-over panel unchanged; the player with the most credits is worked out
+        /// mode goes to the game-over panel unchanged; the player with the most credits is worked out
         /// here but not passed on.
         /// </summary>
-        private void ShowMessage(int c)
+        private void ShowMessage(int mode)
         {
             int wPlayer = 0;
             foreach (SevensConsole.Player player in Manager.Players)
@@ -121,7 +121,7 @@ namespace Logic.Sevens
             DebugF.LogError("{0}, {1}, {2}", MManager.IndexPlayer, MManager.IndexPlayerWin, MManager.IndexPlayerLoss);
             // The win flag holds only when the win index matches the local player's index in the
             // multiplayer manager.
-            DoGlobalEvent("on_game_over_show", Manager.Players, Manager.IndexPlayer, MManager.IndexPlayerWin == MManager.IndexPlayer, c);
+            DoGlobalEvent("on_game_over_show", Manager.Players, Manager.IndexPlayer, MManager.IndexPlayerWin == MManager.IndexPlayer, mode);
         }
 
         private void ShowMessage(string messageEnter)
@@ -134,12 +134,12 @@ namespace Logic.Sevens
                 case "win":
                     // "win" means the opponent left; a score win is recorded with no game-over
                     // panel shown.
-                    ShowMessageWinDisconect();
+                    ShowMessageWinDisconnect();
                     break;
             }
         }
 
-        private void ShowMessageWinDisconect()
+        private void ShowMessageWinDisconnect()
         {
 	        DoGlobalEvent("on_message_show", GameTextManager.textWinDisconnect);
             DoGlobalEvent("on_score_win");

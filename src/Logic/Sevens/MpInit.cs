@@ -22,12 +22,12 @@ namespace Logic.Sevens
 					if (nameGame == "nine")
 					{
 						// Nine uses 36 cards; seven uses 52.
-						this.StartGameParamms(9, 36, new Card(3, 0, 7));
+						this.StartGameParams(9, 36, new Card(3, 0, 7));
 					}
 				}
 				else
 				{
-					this.StartGameParamms(7, 52, new Card(5, 0, 5));
+					this.StartGameParams(7, 52, new Card(5, 0, 5));
 				}
 			}
 			this.Manager.NameGame = this.Controller.NameGame;
@@ -41,7 +41,7 @@ namespace Logic.Sevens
 			base.SetActiveLogic("mp_connect", new object[0]);
 		}
 
-		private void StartGameParamms(int codeGame, int countCards, Card firstCard)
+		private void StartGameParams(int codeGame, int countCards, Card firstCard)
 		{
 			this.Controller.Manager = new SevensManager(codeGame, firstCard, countCards, this.Controller.PlayerCount);
 			this.Controller.MManager = new MpStateGame(1, this.Controller.PlayerCount, countCards);
@@ -55,9 +55,9 @@ namespace Logic.Sevens
 			}
 			// Start values: 500 credits each and a 50 bet, matching the stake sent with
 			// select_game.
-			this.Manager.SetCredits(500);
+			this.Manager.SetCredits(PlayerAccount.CreditGames);
 			this.Manager.IndexPlayer = 0;
-			this.Manager.Bet = 50;
+			this.Manager.Bet = PlayerAccount.Bet;
 			base.DoGlobalEvent("on_game_start", new object[]
 			{
 				this.Manager.CodeGame

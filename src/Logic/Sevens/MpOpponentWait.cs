@@ -8,7 +8,7 @@ namespace Logic.Sevens
 	/// </summary>
 	public class MpOpponentWait : SevensUnityLogicAdvanced, ILogic, IUnityLogic
 	{
-		private string responceNames = string.Empty;
+		private string responseNames = string.Empty;
 
 		public override void OnEnter(params object[] args)
 		{
@@ -56,8 +56,7 @@ namespace Logic.Sevens
 
 		public override void Response(params object[] args)
 		{
-			string key;
-			switch (key = (args[1] as string))
+			switch (args[1] as string)
 			{
 			case "multiplayer_initialization_ok":
 				this.MultiplayerInit(args[2] as string);
@@ -103,27 +102,27 @@ namespace Logic.Sevens
 		/// Fields: [2] holds names, [3] the seat offset, [5] holds ':'-separated per-player stats,
 		/// each "total,won,timedOut,credits".
 		/// </summary>
-		private void SetPlayersName(string responce)
+		private void SetPlayersName(string response)
 		{
-			string[] array = responce.Split(new char[]
+			string[] fields = response.Split(new char[]
 			{
 				'|'
 			});
-			this.responceNames = array[2];
-			int num = int.Parse(array[3]);
-			this.MManager.PlayersName = this.responceNames.Split(new char[]
+			this.responseNames = fields[2];
+			int indexPlayer = int.Parse(fields[3]);
+			this.MManager.PlayersName = this.responseNames.Split(new char[]
 			{
 				':'
 			});
-			string[][] statistic = this.GetStatistic(array[5].Split(new char[]
+			string[][] statistic = this.GetStatistic(fields[5].Split(new char[]
 			{
 				':'
 			}));
 			for (int i = 0; i < this.Manager.Players.Count; i++)
 			{
-				int realId = this.MManager.GetRealId(i, num);
-				string text = this.MManager.PlayersName[realId];
-				if (text.Trim().Length > 0)
+				int realId = this.MManager.GetRealId(i, indexPlayer);
+				string name = this.MManager.PlayersName[realId];
+				if (name.Trim().Length > 0)
 				{
 					// Names are written at seat i, but stats at realId, and both read stats row i;
 					// changing either index changes which player gets which data.
@@ -138,22 +137,22 @@ namespace Logic.Sevens
 
 		private string[][] GetStatistic(string[] args)
 		{
-			string[][] array = new string[args.Length][];
+			string[][] statistic = new string[args.Length][];
 			for (int i = 0; i < args.Length; i++)
 			{
-				array[i] = args[i].Split(new char[]
+				statistic[i] = args[i].Split(new char[]
 				{
 					','
 				});
 			}
-			return array;
+			return statistic;
 		}
 
 		private void MultiplayerInit(string response)
 		{
 			// The room is cleared once a game starts, so a later connect selects a new game and
 			// does not reconnect.
-			this.responceNames = string.Empty;
+			this.responseNames = string.Empty;
 			this.Controller.RoomID = string.Empty;
 			base.DoGlobalEvent("on_avatar_show", new object[0]);
 			base.DoGlobalEvent("on_message_mp_hide", new object[0]);

@@ -16,7 +16,7 @@ namespace Logic.Sevens
 			base.OnEnter(args);
 			base.DoGlobalEvent("on_timer_show", new object[]
 			{
-				35f
+				SevensConsole.MpStateGame.TimeWaitPlayer
 			});
 		}
 
@@ -57,13 +57,13 @@ namespace Logic.Sevens
 			base.GoToMainBlock();
 		}
 
-		protected override void GotoLoby()
+		protected override void GotoLobby()
 		{
 			base.DoGlobalEvent("on_socket", new object[]
 			{
 				"disconnect"
 			});
-			base.GotoLoby();
+			base.GotoLobby();
 		}
 
 		protected override void Run(SevensConsole.Card card)

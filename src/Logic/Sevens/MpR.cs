@@ -28,11 +28,10 @@ namespace Logic.Sevens
 
 		public override void Button(params object[] args)
 		{
-			string key;
-			switch (key = (args[1] as string))
+			switch (args[1] as string)
 			{
 			case "close":
-				this.GotoLoby();
+				this.GotoLobby();
 				break;
 			case "bone":
 				base.DoGlobalEvent("on_player_reverse", new object[0]);
@@ -49,7 +48,7 @@ namespace Logic.Sevens
 				// leaves for the lobby.
 				if (args[1] as string == "INE")
 				{
-					this.GotoLoby();
+					this.GotoLobby();
 				}
 				base.DoGlobalEvent("on_message_hide", new object[0]);
 			}
@@ -76,8 +75,7 @@ namespace Logic.Sevens
 
 		public override void Response(params object[] args)
 		{
-			string key;
-			switch (key = (args[1] as string))
+			switch (args[1] as string)
 			{
 			case "multiplayer_initialization_ok":
 				this.MultiplayerInit(args[2] as string);
@@ -124,8 +122,8 @@ namespace Logic.Sevens
 		public override void OnExit(params object[] args)
 		{
 			// On "game_over" the message stays up for the game-over state.
-			bool flag = args.Length > 1 && args[0].ToString() == "game_over";
-			if (!flag)
+			bool gameOver = args.Length > 1 && args[0].ToString() == "game_over";
+			if (!gameOver)
 			{
 				base.DoGlobalEvent("on_message_hide", new object[0]);
 			}
@@ -135,7 +133,7 @@ namespace Logic.Sevens
 			});
 		}
 
-		private void InternetConnectionError(string p)
+		private void InternetConnectionError(string responseName)
 		{
 			base.DoGlobalEvent("on_message_show", new object[]
 			{
@@ -149,27 +147,27 @@ namespace Logic.Sevens
 		/// Reply fields are split on '|': [2] holds ':'-separated names and [3] is the seat offset
 		/// handed to GetRealId.
 		/// </summary>
-		private void SetPlayersName(string responce)
+		private void SetPlayersName(string response)
 		{
-			string text = responce.Split(new char[]
+			string names = response.Split(new char[]
 			{
 				'|'
 			})[2];
-			int num = int.Parse(responce.Split(new char[]
+			int indexPlayer = int.Parse(response.Split(new char[]
 			{
 				'|'
 			})[3]);
-			this.MManager.PlayersName = text.Split(new char[]
+			this.MManager.PlayersName = names.Split(new char[]
 			{
 				':'
 			});
 			for (int i = 0; i < this.Manager.Players.Count; i++)
 			{
-				string text2 = this.MManager.PlayersName[this.MManager.GetRealId(i, num)];
+				string name = this.MManager.PlayersName[this.MManager.GetRealId(i, indexPlayer)];
 				// A blank server name keeps the player's default name.
-				if (text2.Trim().Length > 0)
+				if (name.Trim().Length > 0)
 				{
-					this.Manager.Players[i].Name = this.MManager.PlayersName[this.MManager.GetRealId(i, num)];
+					this.Manager.Players[i].Name = this.MManager.PlayersName[this.MManager.GetRealId(i, indexPlayer)];
 				}
 			}
 		}
@@ -230,7 +228,7 @@ namespace Logic.Sevens
 		/// The first curtain call is tagged "curtain_back" so that Mod switches to the lobby once
 		/// it ends.
 		/// </summary>
-		protected override void GotoLoby()
+		protected override void GotoLobby()
 		{
 			base.DoGlobalEvent("on_socket", new object[]
 			{
@@ -247,7 +245,7 @@ namespace Logic.Sevens
 				1f,
 				0.5f
 			});
-			base.GotoLoby();
+			base.GotoLobby();
 		}
 
 		private void GameOverWin(string response)

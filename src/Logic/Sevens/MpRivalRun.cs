@@ -10,13 +10,13 @@ namespace Logic.Sevens
 			this.NameMainBlock = "mp_select_run";
 		}
 
-		protected override void GotoLoby()
+		protected override void GotoLobby()
 		{
 			base.DoGlobalEvent("on_socket", new object[]
 			{
 				"disconnect"
 			});
-			base.GotoLoby();
+			base.GotoLobby();
 		}
 
 		public override void OnEnter(params object[] args)
