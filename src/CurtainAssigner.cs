@@ -16,11 +16,11 @@ public class CurtainAssigner : AssignerBase, IAssigner {
                 break;
 
             case "on_curtain_back_set":
-                CallMetthod("SetBackground", args.Args);
+                CallMethod("SetBackground", args.Args);
                 break;
 
             case "on_curtain_fore_set":
-                CallMetthod("SetForeground", args.Args);
+                CallMethod("SetForeground", args.Args);
                 break;
         }
     }
@@ -32,8 +32,8 @@ public class CurtainAssigner : AssignerBase, IAssigner {
     /// <summary>
     /// Expects args as alpha, timeout and an optional callback key; a missing key becomes empty.
     /// </summary>
-    void CallMetthod(string namemathod, object[] args) {
-        object arg = args.Length > 2 ? args[2] : string.Empty;
-        DoMethod(namemathod, args[0], args[1], arg);
+    void CallMethod(string methodName, object[] args) {
+        object keyBack = args.Length > 2 ? args[2] : string.Empty;
+        DoMethod(methodName, args[0], args[1], keyBack);
     }
 }

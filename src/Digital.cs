@@ -40,14 +40,14 @@ public class Digital : MonoBehaviour{
     void Update() {
     }
     IEnumerator ValueTo(int oldValue, int newValue, int iteration, float time) {
-        float temp = oldValue;
+        float current = oldValue;
         // Example: 0 to 100 in 4 iterations gives steps of 25 and a 0.25 f wait when time is 1.
         float delta = (newValue - oldValue)/(float)iteration;
         float timeout = time / iteration;
 
         // Shows iteration-1 in-between values; the last value is always newValue exactly.
         while (--iteration > 0) {
-            mesh.text = Mathf.RoundToInt(temp+=delta).ToString();
+            mesh.text = Mathf.RoundToInt(current+=delta).ToString();
             if (MainSettings.Music && sound) {
                 audio.Play();
             }

@@ -21,7 +21,7 @@ public class RulesController : SimpleMovement, IGameComponent {
     public override void Show(params object[] args) {
         base.Show(args);
         index = 0;
-        ConvertionText(args[0] as string);
+        ConvertText(args[0] as string);
         SetTextMesh(index);
     }
 
@@ -73,7 +73,7 @@ public class RulesController : SimpleMovement, IGameComponent {
     /// Splits on spaces only; a line break counts only when it stands alone as a word between
     /// spaces.
     /// </summary>
-    void ConvertionText(string inputText) {
+    void ConvertText(string inputText) {
         lines.Clear();
         string line = string.Empty;
         var words = inputText.Split(' ');

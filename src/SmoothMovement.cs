@@ -141,8 +141,8 @@ public class SmoothMovement : MonoBehaviour {
 		PositionTo = pos;
 		QuaternionTo = QuaternionFrom =node.localRotation;
 
-		pos = node.localScale;
-		ScaleFrom = pos;
-		ScaleTo = pos;
+		var scale = node.localScale;
+		ScaleFrom = scale;
+		ScaleTo = scale;
 	}
 }

@@ -34,12 +34,12 @@ public class TopScoreController : SimpleMovement,IGameComponent
 
 	public void SetData(JsonData data)
 	{
-		JsonData data1 = data["top"];
-		for (int i=0; i<data1.Count &&i<countItems; i++) 
+		JsonData top = data["top"];
+		for (int i=0; i<top.Count &&i<countItems; i++) 
 		{
 			// Rank is 1-based and must be within 1..countItems to index a row.
-			int index = (int)data1 [i]["rank"]-1;
-			SetItem(index,string.Empty+(index+1)+". "+(string)data1 [i] ["username"],((int)data1 [i]["score"]).ToString());
+			int index = (int)top [i]["rank"]-1;
+			SetItem(index,string.Empty+(index+1)+". "+(string)top [i] ["username"],((int)top [i]["score"]).ToString());
 		}
 		int myIndex =(int) data["player"]["rank"];
 		// A player ranked below the visible rows replaces the last two rows with "..." and their
@@ -55,10 +55,8 @@ public class TopScoreController : SimpleMovement,IGameComponent
 		// A rank of 0 becomes -1, so no row is highlighted.
 		if(myIndex>=0)
 		{
-			var mesh = meshScore[myIndex];
-			var color = selectColor;
-			meshNames[myIndex].color = color;
-			mesh.color = color;
+			meshNames[myIndex].color = selectColor;
+			meshScore[myIndex].color = selectColor;
 		}
 	}
 
@@ -121,14 +119,12 @@ public class TopScoreController : SimpleMovement,IGameComponent
 	{
 		for(int i=0;i<countItems; i++)
 		{
-			var menashb= meshScore[i];
-			var zn = string.Empty;
-			meshNames[i].text = zn;
-			menashb.text = zn;
+			var mesh = meshScore[i];
+			meshNames[i].text = string.Empty;
+			mesh.text = string.Empty;
 			var white = Color.white;
-			menashb = meshScore[i];
 			meshNames[i].color = white;
-			menashb.color = white;;
+			mesh.color = white;
 		}
 	}
 }
