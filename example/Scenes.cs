@@ -43,7 +43,7 @@ namespace Example
             var field = Child(table.gameObject, "field").AddComponent<FieldController>();
             field.gameObject.AddComponent<FieldAssigner>();
             field.field = AddButton(field.gameObject);
-            field.rows = Enumerable.Range(0, 4).Select(i => Child(field.gameObject, "row" + i).transform).ToArray();
+            field.rows = Enumerable.Range(0, SevensConsole.Card.CountSuit).Select(i => Child(field.gameObject, "row" + i).transform).ToArray();
             var bank = Child(table.gameObject, "bank").AddComponent<BankController>();
             bank.gameObject.AddComponent<BankAssigner>();
             bank.credits = Enumerable.Range(0, 4).Select(i => Text(bank.gameObject, "credits" + i).gameObject.AddComponent<Digital>()).ToArray();

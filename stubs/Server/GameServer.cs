@@ -1,4 +1,4 @@
-// The game's server stand-in: TCP on 127.0.0.1:9052, the game protocol of DESIGN.md (UTF-8, one
+// The game's server stand-in: TCP on 127.0.0.1:9052, the game protocol (UTF-8, one
 // message a line, fields split by '|'). One connection is one client.
 using System;
 using System.Collections.Generic;

@@ -54,7 +54,7 @@ namespace Sevens.Tests
         /// <summary>
         /// Plays rounds, closing each round's message, until the game-over table shows.
         /// </summary>
-        public static int PlayToGameOver(Play play, int rounds = 40)
+        public static int PlayToGameOver(Play play)
         {
             int played = 0;
             for (int i = 0; i < 4000; i++)
