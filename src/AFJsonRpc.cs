@@ -430,13 +430,13 @@ public class AFJsonRpc : MonoBehaviour {
 		}
 
 
-		private string FormUrl (object[] parammeters)
+		private string FormUrl (object[] parameters)
 		{
 				
-				string TestString = parammeters [0].ToString ();
-				string[] TestArray = TestString.Split (new char[] { '&' }); 
-				Array.Sort (TestArray); 
-				string urlUpdate = this.host + "?" + TestString + "&sig=" + GetMD5 (String.Join (string.Empty, TestArray) + MainSettings.Salt); 
+				string query = parameters [0].ToString ();
+				string[] queryParts = query.Split (new char[] { '&' }); 
+				Array.Sort (queryParts); 
+				string urlUpdate = this.host + "?" + query + "&sig=" + GetMD5 (String.Join (string.Empty, queryParts) + MainSettings.Salt); 
 				Debug.Log (urlUpdate);
 				return urlUpdate;
 		}

@@ -141,9 +141,9 @@ public class FbApi : MonoBehaviour
 			}
 			if (dict.ContainsKey ("picture")) {
 				// The URL is read from the nested picture.data.url.
-				Dictionary<string, object> data = (Dictionary<string,object>)dict ["picture"];
-				Dictionary<string, object> data2 = (Dictionary<string,object>)data ["data"];
-				resultStr += "|" + (string)data2 ["url"];
+				Dictionary<string, object> picture = (Dictionary<string,object>)dict ["picture"];
+				Dictionary<string, object> pictureData = (Dictionary<string,object>)picture ["data"];
+				resultStr += "|" + (string)pictureData ["url"];
 			}
 		}
 		this.FbAuthStateChanged (this, resultStr);

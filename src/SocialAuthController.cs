@@ -101,10 +101,9 @@ public class SocialAuthController : GameComponent, IGameComponent
             var dict = Json.Deserialize(e.response) as Dictionary<string,object>;
             friendsName += dict["response"];
             // "response" is a list of users; the first entry is taken as the signed-in player.
-            var ls = (List<object>)dict["response"];
-            friendsName += ls [0];
-            var VkData = new Dictionary<string, object>();
-            VkData = ls [0] as Dictionary<string, object>;
+            var users = (List<object>)dict["response"];
+            friendsName += users [0];
+            var VkData = users [0] as Dictionary<string, object>;
             // Strips backslashes from the URL, e.g. "a\/b" becomes "a/b".
             string myURL = VkData["photo_200"].ToString().Replace("\\", string.Empty);
             Debug.LogError("VK >> id = " + VkData["id"].ToString() + " first name = " + VkData["first_name"].ToString() + " last name = " + VkData["last_name"].ToString() + " avatar url = " + myURL);
@@ -169,7 +168,7 @@ public class SocialAuthController : GameComponent, IGameComponent
                     PlayerPrefs.SetString("fb_user_info", fbStatus[2] + "|" + fbStatus[3] + "|" + fbStatus[4] + "|" + fbStatus[5]);
                     PlayerPrefs.Save();
                     
-                    string myURL = fbStatus[5].ToString().Replace("\\", string.Empty);
+                    string myURL = fbStatus[5].Replace("\\", string.Empty);
                     string request = "avatar";
                     if (!String.IsNullOrEmpty(myURL))
                     {
@@ -237,13 +236,13 @@ public class SocialAuthController : GameComponent, IGameComponent
         
         string userid = "50988178";
 
-        string m = "Зарики кидаем - выигрыш получаем!";
+        string message = "Зарики кидаем - выигрыш получаем!";
         string myUrl = "https://social.example/nardi";
         
         // Attachments are a comma-separated list: a photo given as owner_id and photo id, then a
         // link.
         string vkapicommand = "https://api.vk.com/method/wall.post?owner_id=" + VkApi.currentToken.user_id +
-                              "&message=" + m + // message to post
+                              "&message=" + message + // message to post
                               "&attachments=" + "photo-" + userid + "_364746745" + "," + myUrl +  // image
                               "&v=5.28&access_token=" + VkApi.currentToken.access_token;
 
