@@ -32,7 +32,6 @@ namespace Logic.Sevens
 				List<Card> fieldAvailable = this.MManager.Field.GetAvailable();
 				this.Manager.MainPlayer.Collection = this.MManager.Cards;
 				List<Card> available = this.Manager.MainPlayer.GetAvailable(fieldAvailable, this.MManager.Field.GetEmpty());
-				int realId = this.MManager.GetRealId(this.MManager.IndexActive);
 				// With no playable card the local player draws ("bone_add") while the deck has
 				// cards and skips once it is empty.
 				if (available.Count == 0)

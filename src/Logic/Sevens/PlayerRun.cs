@@ -27,10 +27,6 @@ namespace Logic.Sevens
             {
                 DoGlobalEvent("on_wait_pause", 1f, "end_wait_skip");
             }
-            else
-            {
-                string str = Utils.ToString(this.availableCards);
-            }
             DoGlobalEvent("on_player_info", Manager.IndexPlayer, this.availableCards);
         }
 
