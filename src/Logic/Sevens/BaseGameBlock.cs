@@ -11,7 +11,14 @@ namespace Logic.Sevens
 
         }
 
-        public bool IsWait { get; set; }
+        /// <summary>
+        /// Kept on the controller, so every game block sees the one menu's state.
+        /// </summary>
+        public bool IsWait
+        {
+            get { return Controller.IsMenuOpen; }
+            set { Controller.IsMenuOpen = value; }
+        }
 
         public bool IsRestart { get; set; }
 

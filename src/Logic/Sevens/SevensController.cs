@@ -40,6 +40,11 @@ namespace Logic.Sevens
 
         public string NameGame { get; set; }
 
+        /// <summary>
+        /// Whether the in-game menu is open; BaseGameBlock.IsWait.
+        /// </summary>
+        public bool IsMenuOpen { get; set; }
+
         public string RoomID { get; set; }
 
         public int PlayerCount { get; set; }
