@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -35,6 +36,38 @@ namespace Sevens.Tests
             var lobby = play.WaitFor("[lobby]");
             Assert.DoesNotContain("[table]", lobby);
             Assert.Contains("music: Music: off", lobby);
+        }
+
+        /// <summary>
+        /// A menu opened and closed at once in rivals' turns: each rival's card lands once, and the
+        /// player's turn stays until the player moves.
+        /// </summary>
+        [Fact]
+        public void MenuClosedInRivalsTurnsHandsEachTurnOnOnce()
+        {
+            var play = MatchTests.Deal("seven");
+            play.WaitFor("turn: ");
+            for (int turn = 0; turn < 10; turn++)
+            {
+                for (int i = 0; i < 30 && !play.Look().Contains("turn: You"); i++)
+                {
+                    play.Click("menu");
+                    play.WaitFor("[game_menu]");
+                    play.Click("close");
+                    play.Do("wait 1");
+                }
+                var hand = MatchTests.Hand(play.WaitFor("turn: You"));
+                play.Do("wait 0.8");
+                var look = play.Look();
+                Assert.Contains("turn: You", look);
+                Assert.Equal(hand, MatchTests.Hand(look));
+                var field = Regex.Matches(look, "row[0-9]: (.*)").SelectMany(m => m.Groups[1].Value.Trim().Split(' ')).ToList();
+                Assert.Equal(field.Distinct(), field);
+                if (!MatchTests.PlayTurn(play))
+                {
+                    play.Do("wait 2");
+                }
+            }
         }
 
         [Fact]

@@ -8,6 +8,7 @@ namespace Logic.Sevens
     {
         private Card cardRun;
         private int currentId;
+        private bool moveEnded;
         public RivalRun()
         {
             this.NameMainBlock = "main_block";
@@ -19,6 +20,7 @@ namespace Logic.Sevens
         {
             this.currentId = (int) args[0];
             this.cardRun = args[1] as Card;
+            this.moveEnded = false;
             // The rival waits a random 0.3 to 1.1 seconds, since Next(3, 12) gives 3 to 11.
             DoGlobalEvent("on_wait_pause", Utils.RandomValue.Next(3, 12) / 10f, "end_wait_before_run");
             DoGlobalEvent("on_player_info", Manager.Players.Current.Id, new System.Collections.Generic.List<Card>());
@@ -41,9 +43,12 @@ namespace Logic.Sevens
                     break;
                 case "end_bank_change":
                 case "end_field_add":
+                    this.moveEnded = true;
+                    goto case "end_menu_close";
                 case "end_menu_close":
-                    // The turn is not advanced while the menu is open; end_menu_close resumes it.
-                    if (!IsWait)
+                    // The turn is handed on once, when the move has ended and the menu is closed;
+                    // end_menu_close hands on a move that ended while the menu was open.
+                    if (this.moveEnded && !IsWait)
                     {
                         SetActiveLogic(NameMainBlock, "rival_run");
                     }
