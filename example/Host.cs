@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 
 namespace Example
@@ -98,11 +99,19 @@ namespace Example
             }
         }
 
+        /// <summary>
+        /// Runs that much game time, giving the servers' replies 1 ms of real time for each 0.1 s.
+        /// </summary>
         public void Wait(float seconds)
         {
+            int steps = 0;
             for (float time = 0f; time < seconds - 0.0001f && !Ended; time += Engine.Delta)
             {
                 Step();
+                if (++steps % (int)Math.Round(0.1f / Engine.Delta) == 0)
+                {
+                    Thread.Sleep(1);
+                }
             }
         }
 

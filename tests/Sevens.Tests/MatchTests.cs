@@ -73,7 +73,6 @@ namespace Sevens.Tests
                     played++;
                 }
                 play.Do("wait 0.5");
-                System.Threading.Thread.Sleep(1);
             }
             Assert.Fail("no game over:\n" + play.Look());
             return played;

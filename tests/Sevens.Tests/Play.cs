@@ -72,7 +72,6 @@ namespace Sevens.Tests
                     return look;
                 }
                 Host.Wait(0.1f);
-                Thread.Sleep(1);
             }
             Assert.Fail("no \"" + text + "\" in:\n" + Look());
             return null;
